@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum BackgroundTileType_ENUM
+{
+    Background,
+    BackgroundLeftEdge,
+    BackgroundRightEdge,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum BoundaryTileType_ENUM
+{
+    SkyBoundary,
+    StoneBoundary,
+    MountainEdgeLeftBoundary,
+    MountainEdgeRightBoundary
+}

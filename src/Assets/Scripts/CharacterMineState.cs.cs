@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public enum CharacterMineState
+{
+    NONE = -1,
+    IDLE = 0,
+    MINEFORWARD = 10,
+    MINEUP = 20,
+    MINEDOWN = 30,
+    CLIMBMINERIGHT = 40,
+    CLIMBMINELEFT = 50,
+    CLIMBMINEUP = 60,
+
+    MINELASERFORWARD = 100,
+    MINELASERUP = 110,
+    MINELASERDOWN = 120,
+    CLIMBMINELASERRIGHT = 130,
+    CLIMBMINELASERLEFT = 140
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum CharacterSkin_ENUM
+{
+    Default,
+    Robot,
+    Pirate,
+    Ninja,
+    Zombie,
+    Alien,
+    DefaultFemale,
+
+    Num_Skins
+}

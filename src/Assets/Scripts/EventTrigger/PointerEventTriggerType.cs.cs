@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum PointerEventTriggerType
+{
+    PointerEnter,
+    PointerExit,
+    PointerDown,
+    PointerUp,
+    PointerClick
+}

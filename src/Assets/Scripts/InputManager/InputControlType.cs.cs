@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum InputControlType
+{
+    TOUCH_CONTROLS,
+    KEYBOARD_CONTROLS,
+}

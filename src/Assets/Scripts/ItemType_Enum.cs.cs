@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum ItemType_Enum
+{
+    Equipment,
+    OneTimeBuy
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MineGenStartArea
+{
+    LEFT = 0,
+    MIDDLE,
+    RIGHT,
+    _MAX
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum MouseCodeEnum
+{
+	None,
+	ScrollWheel,
+	X,
+	Y
+}

@@ -1,0 +1,7 @@
+public enum RC_Direction
+{
+    UP,
+    DOWN,
+    LEFT,
+    RIGHT
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum SoundDuckingSetting
+{
+    DoNotDuck,
+    OnlyDuckSFX,
+    OnlyDuckMusic,
+    DuckAll
+}

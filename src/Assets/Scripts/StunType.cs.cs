@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum StunType
+{
+    STOP_INPUT_ONLY,
+    STOP_INPUT_AND_X_MOVEMENT,
+    STOP_INPUT_AND_Y_MOVEMENT,
+    STOP_INPUT_AND_ALL_MOVEMENT
+}

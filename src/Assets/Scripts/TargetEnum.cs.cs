@@ -1,0 +1,8 @@
+public enum TargetEnum
+{
+    Height,
+    Distance,
+    PanX,
+    PanY,
+    Pivot
+}

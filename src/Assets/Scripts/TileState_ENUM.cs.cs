@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum TileState_ENUM
+{
+	Normal,
+	Crack1,
+	Crack2,
+	Crack3,
+	MaxStates,
+}

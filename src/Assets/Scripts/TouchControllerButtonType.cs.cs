@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum TouchControllerButtonType
+{
+    LEFT,
+    RIGHT,
+    UP,
+    DOWN,
+    RUN,
+    JUMP
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum UpgradeableItem_Enum
+{
+    O2Tank,
+    Backpack,
+    FlashLight,
+    Precision,
+    Strength,
+	FuelTank,
+
+    _NUM_UPGRADES
+}
