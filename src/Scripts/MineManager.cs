@@ -991,7 +991,7 @@ public class MineManager : Singleton<MineManager>
 		if (td2 == null || (td2 != null && TileFlags.GetTileItemType(td2.UserFlags) != TileItem_ENUM.Support)) {
 
 			while (td == null || (td != null && 
-				(TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.None || 
+				(TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Ladder || 
 					TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.O2Station || 
 					TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.FuelStation || 
 					TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Store))) {
@@ -1019,7 +1019,7 @@ public class MineManager : Singleton<MineManager>
 			td = TileSystemManager.Instance.MineTileSystem.GetTile(tempIndex);
 
 			while (td == null || (td != null && 
-				(TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.None || 
+				(TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Ladder || 
 					TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.O2Station || 
 					TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.FuelStation || 
 					TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Store))) {
@@ -1099,7 +1099,7 @@ public class MineManager : Singleton<MineManager>
 
 		if (td == null || 
 			TileFlags.GetTileType (td.UserFlags) == TileType_ENUM.SkySurface ||
-			TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.None ||
+			TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Ladder ||
 			TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Store || 
 			TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.O2Station || 
 			TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.FuelStation
@@ -1107,7 +1107,7 @@ public class MineManager : Singleton<MineManager>
 			if (!tdBelowIsBridgeOrEOT && !tdIsElevator) {
 				if (td2 == null || 
 					(td2 != null && 
-					(TileFlags.GetTileItemType (td2.UserFlags) == TileItem_ENUM.None ||
+					(TileFlags.GetTileItemType (td2.UserFlags) == TileItem_ENUM.Ladder ||
 						TileFlags.GetTileItemType(td2.UserFlags) == TileItem_ENUM.Store ||
 						TileFlags.GetTileItemType(td2.UserFlags) == TileItem_ENUM.Elevator ||
 						TileFlags.GetTileItemType(td2.UserFlags) == TileItem_ENUM.O2Station ||
@@ -1140,7 +1140,7 @@ public class MineManager : Singleton<MineManager>
 		TileData tdBelow = bridgeTS.GetTile (indexBelow);
 
 		if (td != null) {
-			if (TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.None) {
+			if (TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Ladder) {
 
 				mineTS.EraseTile (index);
 				PlayerManager.Instance.inventory.AddItem (InventoryItem_Enum.Ladder);
@@ -1230,7 +1230,7 @@ public class MineManager : Singleton<MineManager>
 		TileData tdBelow = bridgeTS.GetTile (indexBelow);
 
 		if (td != null) {
-			if (TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.None) {
+			if (TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Ladder) {
 				didPickUp = true;
 			} else if (TileFlags.GetTileItemType (td.UserFlags) == TileItem_ENUM.Elevator) {
 				didPickUp = true;

@@ -4,47 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Rotorz.Tile;
 
-public enum InventoryItem_Enum
-{
-	Ladder = 0,
-	Support,
-	Bridge,
-	Elevator,
-	ExplosiveTip,
-	ProspectorBot,
-	Dynamite,
-	Teleporter,
-	Parachute,
-	HelmetSpike,
-	O2Refill,
-	FuelRefill,
-	O2Station,
-	FuelStation,
-	Store,
-	EnergyDrink,
-	Placeholder0,
-	Saw,
-	RunningShoes,
-	JetPack,
-	StonePickaxe,
-	ZirconiaPickaxe,
-	ArtifactRadar,
-	FloppyDisk,
-	Jump,
-	DoubleJump,
-	MiningLaser,
-	MiningLaserCharge,
-	CreditDoubler,
-	GodMode,
-	InfiniteFuel,
-	RobotSkin,
-	PirateSkin,
-	NinjaSkin,
-	ZombieSkin,
-	AlienSkin,
-	InfiniteCredits
-}
-
 public class PlayerInventory : MonoBehaviour {
 	
 	public int _cash {get; private set;}
@@ -328,7 +287,7 @@ public class PlayerInventory : MonoBehaviour {
 		}
 
 	// Use enum list values to get Buy requests
-		public bool Buy(InventoryItem_Enum item, bool playSound)
+		public bool Buy(InventoryItem_Enum item, bool playSound = true)
 		{
 		bool retVal = false;
 
@@ -465,7 +424,7 @@ public class PlayerInventory : MonoBehaviour {
 		return retVal;
 		}
 
-	public bool Sell(InventoryItem_Enum item, bool playSound)
+	public bool Sell(InventoryItem_Enum item, bool playSound = true)
 	{
 		
 		

@@ -1278,43 +1278,43 @@ public class MineGenerator : Singleton<MineGenerator> {
 		for (int column = 0; column < size_x; column++) {
 			for (int row = 0; row < size_y; row++) {
 				if (row < boundaryWidth_top) {
-					mine_brushes[(int)TileType_ENUM.Boundary0][0].Paint(mineTileSystem, row, column);
+					mine_brushes[(int)TileType_ENUM.Boundary][0].Paint(mineTileSystem, row, column);
 				} else if (column < boundaryWidth_sides && row < groundLevel) {
 					if (row == groundLevel - boundaryWidth_sides + column) {
 						Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row+1 , column);
 						Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,column);
-						mine_brushes[(int)TileType_ENUM.Boundary0][3].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.Boundary][3].Paint(mineTileSystem, row, column);
 						background_brushes[0][2].Paint(bkgTileSystem, row, column);
 					} else if (row > groundLevel - boundaryWidth_sides + column) {
 						mine_brushes[2][4].Paint(mineTileSystem, row, column);
 						background_brushes[0][0].Paint(bkgTileSystem, row, column);
 						fow_brush.Paint(fowTileSystem, row, column);
 					} else {		//row < groundLevel - boundaryWidth_sides + column
-						mine_brushes[(int)TileType_ENUM.Boundary0][0].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.Boundary][0].Paint(mineTileSystem, row, column);
 					}
 				} else if (column >= size_x - boundaryWidth_sides && row < groundLevel) {
 					if (row == groundLevel + (size_x - column - boundaryWidth_sides) - 1) {
 						Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row+1 , column);
 						Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,column);
-						mine_brushes[(int)TileType_ENUM.Boundary0][2].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.Boundary][2].Paint(mineTileSystem, row, column);
 						background_brushes[0][1].Paint(bkgTileSystem, row, column);
 					} else if (row > groundLevel + (size_x - column - boundaryWidth_sides) - 1) {
 						mine_brushes[2][4].Paint(mineTileSystem, row, column);
 						background_brushes[0][0].Paint(bkgTileSystem, row, column);
 						fow_brush.Paint(fowTileSystem, row, column);
 					} else {
-						mine_brushes[(int)TileType_ENUM.Boundary0][0].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.Boundary][0].Paint(mineTileSystem, row, column);
 					}
 				} else if (row >= size_y - boundaryWidth_top) {
-					mine_brushes[(int)TileType_ENUM.Boundary0][1].Paint(mineTileSystem, row, column);
+					mine_brushes[(int)TileType_ENUM.Boundary][1].Paint(mineTileSystem, row, column);
 					background_brushes[0][0].Paint(bkgTileSystem, row, column);
 					fow_brush.Paint(fowTileSystem, row, column);
 				} else if (column < boundaryWidth_sides && row >= groundLevel) {
-					mine_brushes[(int)TileType_ENUM.Boundary0][1].Paint(mineTileSystem, row, column);
+					mine_brushes[(int)TileType_ENUM.Boundary][1].Paint(mineTileSystem, row, column);
 					background_brushes[0][0].Paint(bkgTileSystem, row, column);
 					fow_brush.Paint(fowTileSystem, row, column);
 				} else if (column >= size_x - boundaryWidth_sides && row >= groundLevel) {
-					mine_brushes[(int)TileType_ENUM.Boundary0][1].Paint(mineTileSystem, row, column);
+					mine_brushes[(int)TileType_ENUM.Boundary][1].Paint(mineTileSystem, row, column);
 					background_brushes[0][0].Paint(bkgTileSystem, row, column);
 					fow_brush.Paint(fowTileSystem, row, column);
 				} else if (row > groundLevel && row < ground0_bottom) {
@@ -1343,7 +1343,7 @@ public class MineGenerator : Singleton<MineGenerator> {
 						fow_brush.Paint(fowTileSystem, row, column);
 					}
 				} else {
-					mine_brushes[(int)TileType_ENUM.Level][0].Paint(mineTileSystem, row, column);
+					mine_brushes[(int)TileType_ENUM.SkySurface][0].Paint(mineTileSystem, row, column);
 				}
 			}
 		}

@@ -268,13 +268,11 @@ public class UIManager_MainMenu : MonoBehaviour {
 	{
 		slotButtonDown = false;
 		slotButtonDownTime = 0;
-		tempSlotToErase = 0;
 	}
 
 	public void OnPointerExit_Slot()
 	{
 		slotButtonDown = false;
 		slotButtonDownTime = 0;
-		tempSlotToErase = 0;
 	}
 }

@@ -159,12 +159,12 @@ public class FallDelay : MonoBehaviour
 								stepCollider.enabled = true;
 							}
 							TileData td = ts.GetTile(tempInd);
-							if(td != null && TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.None)
+							if(td != null && TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Ladder)
 							{
 								ts.RefreshTile(tempInd, RefreshFlags.None);
 							}
 							td = ts.GetTile(tempInd.row + 1, tempInd.column);
-							if(td != null && TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.None)
+							if(td != null && TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Ladder)
 							{
 								ts.RefreshTile(tempInd.row + 1, tempInd.column, RefreshFlags.None);
 							}

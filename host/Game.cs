@@ -1,0 +1,104 @@
+// One run of the game: starts the player at IntroScene and carries out the host's commands (README.md).
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using HedgehogTeam.EasyTouch;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace MarsMinerHost
+{
+	public class Game
+	{
+		readonly TextWriter output;
+
+		public Game(TextWriter output)
+		{
+			this.output = output;
+			EngineHost.Reset();
+			if (int.TryParse(Environment.GetEnvironmentVariable("MARSMINER_SEED"), out int seed))
+				UnityEngine.Random.InitState(seed);
+			EngineHost.SceneBuilder = Scenes.Build;
+			UnityEngine.SceneManagement.SceneManager.LoadScene("IntroScene");
+			EngineHost.Step();
+		}
+
+		/// Carries out one command line; false after quit.
+		public bool Execute(string line)
+		{
+			string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0 || words[0].StartsWith("#")) return true;
+			try
+			{
+				switch (words[0])
+				{
+					case "quit": return false;
+					case "wait": EngineHost.Run(Number(words, 1)); break;
+					case "screen": ScreenPrinter.Print(output); break;
+					case "tap": Tap(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null); EngineHost.Step(); break;
+					case "swipe":
+						EasyTouch.FireSwipeEnd(new Gesture { swipeVector = new Vector2(Number(words, 1), Number(words, 2)) });
+						EngineHost.Step();
+						break;
+					default: output.WriteLine("error: unknown command '" + words[0] + "'"); break;
+				}
+			}
+			catch (HostError e) { output.WriteLine("error: " + e.Message); }
+			catch (IndexOutOfRangeException) { output.WriteLine("error: '" + line.Trim() + "' is missing an argument"); }
+			return true;
+		}
+
+		static float Number(string[] words, int index)
+		{
+			if (!float.TryParse(words[index], NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
+				throw new HostError("'" + words[index] + "' is not a number");
+			return value;
+		}
+
+		static void Tap(string target, string arg)
+		{
+			int dot = target.LastIndexOf('.');
+			if (dot < 0)
+			{
+				GameObject go = GameObject.Find(target) ?? throw new HostError("no active object '" + target + "'");
+				Button button = go.GetComponent<Button>() ?? throw new HostError("'" + target + "' has no Button");
+				button.Press();
+				return;
+			}
+			string typePart = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+			int slash = typePart.LastIndexOf('/');
+			string objectPath = slash < 0 ? null : typePart.Substring(0, slash);
+			string typeName = typePart.Substring(slash + 1);
+			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t))
+				?? throw new HostError("no component type '" + typeName + "'");
+			Component component = Object.FindObjectsOfType(type).Cast<Component>()
+				.Where(c => !(c is Behaviour b) || b.isActiveAndEnabled)
+				.FirstOrDefault(c => objectPath == null || ScreenPrinter.PathOf(c.gameObject).EndsWith(objectPath))
+				?? throw new HostError("no active " + typeName + (objectPath == null ? "" : " on '" + objectPath + "'"));
+			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1))
+				?? throw new HostError(typeName + " has no public method " + methodName + (arg == null ? "()" : "(arg)"));
+			object[] args = arg == null ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+			try { method.Invoke(component, args); }
+			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
+		}
+
+		static object Convert(string text, Type type)
+		{
+			try
+			{
+				if (type.IsEnum) return Enum.Parse(type, text, true);
+				return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+			}
+			catch (Exception) { throw new HostError("'" + text + "' is not a " + type.Name); }
+		}
+	}
+
+	class HostError : Exception
+	{
+		public HostError(string message) : base(message) { }
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using System.Collections;
+
+public class CameraFollow2D : Singleton<CameraFollow2D> {
+
+	public Transform target;
+	public Vector3 offset = new Vector3(0f, 0f, -10f);
+
+	// true while the map view is on
+	public bool mapMode;
+
+	void LateUpdate () {
+
+		if (target == null && Singleton<PlayerManager>.Instance != null)
+			target = Singleton<PlayerManager>.Instance.characterGO.transform;
+
+		if (target != null)
+			transform.position = target.position + offset;
+	}
+
+	// Call via the HUD's map button
+	public void ToggleMapMode()
+	{
+		mapMode = !mapMode;
+	}
+}

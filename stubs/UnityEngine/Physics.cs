@@ -1,0 +1,115 @@
+// Stand-in for UnityEngine's 3D physics (Physics, Collider, BoxCollider, Rigidbody, Collision): the state
+// the game sets, and Physics.Raycast against the BoxColliders of active objects by layer.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public float mass { get; set; } = 1f;
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+
+		/// The force changes the velocity by force / mass at once; a kinematic body is not moved by forces.
+		public void AddForce(Vector3 force)
+		{
+			if (!isKinematic) velocity += force / mass;
+		}
+
+		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+
+		public void AddTorque(Vector3 torque)
+		{
+			if (!isKinematic) angularVelocity += torque / mass;
+		}
+	}
+
+	/// What OnCollisionEnter gets: the other collider, its rigidbody (or null) and the relative velocity.
+	public class Collision
+	{
+		public Collision(Collider collider, Rigidbody rigidbody, Vector3 relativeVelocity)
+		{
+			this.collider = collider;
+			this.rigidbody = rigidbody;
+			this.relativeVelocity = relativeVelocity;
+		}
+
+		public Collider collider { get; }
+		public Rigidbody rigidbody { get; }
+		public Vector3 relativeVelocity { get; }
+		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		/// True when the ray meets an enabled BoxCollider of an active object whose layer is in layerMask,
+		/// within maxDistance. Triggers count; a box the ray starts inside does not, as in Unity.
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			float length = direction.magnitude;
+			if (length < 1e-6f) return false;
+			Vector3 dir = direction / length;
+			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			{
+				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+				if (Hits(box, origin, dir, maxDistance)) return true;
+			}
+			return false;
+		}
+
+		static bool Hits(BoxCollider box, Vector3 origin, Vector3 dir, float maxDistance)
+		{
+			// Take the ray into the box's own space, from the root down. The ray's parameter stays the world
+			// distance, since the direction is carried through the same linear maps without normalising.
+			var chain = new List<Transform>();
+			for (Transform t = box.transform; t != null; t = t.parent) chain.Add(t);
+			Vector3 o = origin, d = dir;
+			for (int i = chain.Count - 1; i >= 0; i--)
+			{
+				Transform t = chain[i];
+				Vector3 s = t.localScale;
+				if (s.x == 0f || s.y == 0f || s.z == 0f) return false;
+				Quaternion inverse = Quaternion.Inverse(Quaternion.Normalize(t.localRotation));
+				o = Divide(inverse * (o - t.localPosition), s);
+				d = Divide(inverse * d, s);
+			}
+			Vector3 c = box.center, size = box.size;
+			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+			if (!Slab(o.x, d.x, c.x, Math.Abs(size.x) / 2f, ref enter, ref exit)) return false;
+			if (!Slab(o.y, d.y, c.y, Math.Abs(size.y) / 2f, ref enter, ref exit)) return false;
+			if (!Slab(o.z, d.z, c.z, Math.Abs(size.z) / 2f, ref enter, ref exit)) return false;
+			return enter >= 0f && enter <= maxDistance;
+		}
+
+		/// Narrows [enter, exit] to where the ray is between the two faces of one axis.
+		static bool Slab(float origin, float dir, float center, float half, ref float enter, ref float exit)
+		{
+			float min = center - half, max = center + half;
+			if (Math.Abs(dir) < 1e-12f) return origin >= min && origin <= max;
+			float t1 = (min - origin) / dir, t2 = (max - origin) / dir;
+			if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+			enter = Math.Max(enter, t1);
+			exit = Math.Min(exit, t2);
+			return enter <= exit;
+		}
+
+		static Vector3 Divide(Vector3 v, Vector3 s) { return new Vector3(v.x / s.x, v.y / s.y, v.z / s.z); }
+	}
+}
