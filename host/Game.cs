@@ -19,6 +19,7 @@ namespace MarsMinerHost
 		{
 			this.output = output;
 			EngineHost.Reset();
+			ScoreFlash.Messages.Clear();
 			if (int.TryParse(Environment.GetEnvironmentVariable("MARSMINER_SEED"), out int seed))
 				UnityEngine.Random.InitState(seed);
 			EngineHost.SceneBuilder = Scenes.Build;

@@ -29,6 +29,9 @@ namespace MarsMiner.Tests
 			return output.ToString();
 		}
 
+		/// The next Run starts the program again, on the same save folder.
+		protected void Restart() { game = null; }
+
 		/// The screen after the commands.
 		protected string Screen(params string[] commands)
 		{

@@ -79,6 +79,7 @@ namespace UnityEngine
 			pendingOrder.Clear();
 			suspended = 0;
 			SceneManagement.SceneManager.Clear();
+			Analytics.Analytics.SentEvents.Clear();
 			Time.Reset();
 		}
 
