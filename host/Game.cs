@@ -79,10 +79,14 @@ namespace MarsMinerHost
 				.Where(c => !(c is Behaviour b) || b.isActiveAndEnabled)
 				.FirstOrDefault(c => objectPath == null || ScreenPrinter.PathOf(c.gameObject).EndsWith(objectPath))
 				?? throw new HostError("no active " + typeName + (objectPath == null ? "" : " on '" + objectPath + "'"));
-			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (arg == null ? 0 : 1))
-				?? throw new HostError(typeName + " has no public method " + methodName + (arg == null ? "()" : "(arg)"));
-			object[] args = arg == null ? new object[0] : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+			string[] words = arg == null ? new string[0] : arg.Split(' ');
+			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName)
+				.OrderBy(m => m.GetParameters().Length == words.Length ? 0 : 1)
+				.FirstOrDefault(m => m.GetParameters().Length == words.Length || m.GetParameters().Length == 1 && words.Length > 1 && m.GetParameters()[0].ParameterType == typeof(string))
+				?? throw new HostError(typeName + " has no public method " + methodName + " taking " + words.Length + " argument(s)");
+			ParameterInfo[] parameters = method.GetParameters();
+			object[] args = parameters.Length == 1 && words.Length > 1 ? new object[] { arg }
+				: parameters.Select((p, i) => Convert(words[i], p.ParameterType)).ToArray();
 			try { method.Invoke(component, args); }
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
 		}

@@ -22,6 +22,7 @@ namespace MarsMinerHost
 				case "MenuScene": roots.AddRange(MenuScene()); break;
 				case "LevelSelectScene": roots.AddRange(LevelSelectScene()); break;
 				case "LoadingScene": roots.AddRange(LoadingScene()); break;
+				case "LevelScene": roots.AddRange(LevelScene()); break;
 				default: Debug.LogError("The host has no scene " + scene); break;
 			}
 			Filler.Fill(roots);
@@ -109,9 +110,25 @@ namespace MarsMinerHost
 
 		static GameObject[] LoadingScene()
 		{
+			GameObject levelManager = Obj("LevelManager").Add<LevelManager>().gameObject;
+			var tileSystems = Obj("TileSystemManager").Add<TileSystemManager>();
+			var mine = Obj("MineManager").Add<MineManager>();
+			mine.tileMapSerializer = Obj("TileMapSerializer").Add<TileMapSerializer>();
+			var generator = Obj("MineGenerator").Add<MineGenerator>();
+			mine.tileMapSerializer.runtimeDb = Obj("RuntimeBrushDatabase").Add<RuntimeBrushDatabase>();
+			GameObject prefabs = Obj("Prefabs", null, false);
+			MineAssets.Populate(generator, mine, mine.tileMapSerializer.runtimeDb, prefabs);
+			generator.tutorialGUI = Obj("TutorialGUI", prefabs);
+
 			var loading = Obj("LoadingCanvas").Add<LoadingSceneManager>();
 			loading.loadingText = Label("LoadingText", loading.gameObject);
-			return new[] { loading.gameObject };
+			return new[] { levelManager, tileSystems.gameObject, mine.gameObject, mine.tileMapSerializer.gameObject, generator.gameObject,
+				mine.tileMapSerializer.runtimeDb.gameObject, prefabs, loading.gameObject };
+		}
+
+		static GameObject[] LevelScene()
+		{
+			return new GameObject[0];
 		}
 
 		internal static GameObject Obj(string name, GameObject parent = null, bool active = true)

@@ -1,10 +1,13 @@
 // What a player sees, as text: the loaded scenes, the objects the scripts show and hide, every active
 // Text, the character's skin and the ScoreFlash messages.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using Rotorz.Tile;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -30,9 +33,65 @@ namespace MarsMinerHost
 				output.WriteLine("skin: " + (mesh.material == null ? "none" : mesh.material.name));
 			foreach (string message in ScoreFlash.Messages) output.WriteLine("flash: " + message);
 			ScoreFlash.Messages.Clear();
+			PrintMine(output);
 		}
 
-		/// The active objects that the scripts' GameObject fields hold: windows, popups, buttons, flags.
+		static bool legendShown;
+
+		/// The rows around the miner (the respawn point before there is one), one character a tile.
+		static void PrintMine(TextWriter output)
+		{
+			var systems = Object.FindObjectOfType<TileSystemManager>();
+			var mine = Object.FindObjectOfType<MineManager>();
+			if (systems == null || mine == null || !mine.MapLoaded || systems.MineTileSystem == null) return;
+			TileSystem tiles = systems.MineTileSystem;
+			var player = Object.FindObjectOfType<PlayerManager>();
+			TileIndex centre = player != null && player.characterGO != null ? tiles.ClosestTileIndexFromWorld(player.characterGO.transform.position) : mine.respawnPoint;
+			if (!legendShown)
+			{
+				output.WriteLine(Legend);
+				legendShown = true;
+			}
+			output.WriteLine("mine rows " + Math.Max(0, centre.row - 10) + ".." + Math.Min(tiles.RowCount - 1, centre.row + 10) + " around row " + centre.row + ", column " + centre.column + ":");
+			for (int row = Math.Max(0, centre.row - 10); row <= Math.Min(tiles.RowCount - 1, centre.row + 10); row++)
+			{
+				var line = new StringBuilder();
+				for (int column = Math.Max(0, centre.column - 30); column <= Math.Min(tiles.ColumnCount - 1, centre.column + 30); column++)
+					line.Append(row == centre.row && column == centre.column && player != null ? '@' : TileChar(systems, row, column));
+				output.WriteLine(line.ToString());
+			}
+		}
+
+		static bool NotUI(Component c)
+		{
+			return c is Collider || c is Rigidbody || c is MonoBehaviour && c.GetType().Assembly == typeof(LevelManager).Assembly;
+		}
+
+		const string Legend = "legend: @ miner, ~ fog, # boundary, _ surface, . , ; : crust 0-3, O falling stone, 0 stone, / \\ mountain edge, "
+			+ "ores: i iron l lead n nickel c cobalt u copper s silver g gold p platinum U uranium D diamond A amethyst S sapphire R ruby G garnet E emerald T topaz "
+			+ "M map B bones F fossil * artifact ? collectible X box, items: H ladder | support = bridge e elevator o O2 station $ store f fuel station ^ rocket r respawn W end of trial";
+
+		const string TypeChars = "# _.,;:O0/\\";
+		const string OreChars = "ilncusgpUDASRGETMBF*?X";
+		const string ItemChars = "H|=eo$f^rW";
+
+		static char TileChar(TileSystemManager systems, int row, int column)
+		{
+			if (systems.FogOfWarTileSystem != null && systems.FogOfWarTileSystem.GetTile(row, column) != null) return '~';
+			foreach (TileSystem system in new[] { systems.MineTileSystem, systems.SupportTileSystem, systems.BridgeTileSystem })
+			{
+				TileData tile = system == null ? null : system.GetTile(row, column);
+				if (tile == null) continue;
+				int index = tile.UserFlags & 63;
+				if (TileFlags.TileIsOre(tile.UserFlags)) return index < OreChars.Length ? OreChars[index] : '?';
+				if (TileFlags.TileIsItem(tile.UserFlags)) return index < ItemChars.Length ? ItemChars[index] : '?';
+				return index < TypeChars.Length ? TypeChars[index] : '?';
+			}
+			return ' ';
+		}
+
+		/// The active objects that the scripts' GameObject fields hold: windows, popups, buttons, flags
+		/// (not the objects that carry the game's own behaviour or physics).
 		static IEnumerable<GameObject> ShownObjects()
 		{
 			var seen = new HashSet<GameObject>();
@@ -45,7 +104,7 @@ namespace MarsMinerHost
 					IEnumerable items = value is GameObject ? new[] { value } : value as IEnumerable<GameObject>;
 					if (items == null) continue;
 					foreach (GameObject go in items)
-						if (go != null && go.activeInHierarchy && seen.Add(go)) yield return go;
+						if (go != null && go.activeInHierarchy && seen.Add(go) && !go.GetComponents<Component>().Any(NotUI)) yield return go;
 				}
 			}
 		}

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's 3D physics (Physics, Collider, BoxCollider, Rigidbody, Collision): the state
-// the game sets, and Physics.Raycast against the BoxColliders of active objects by layer.
+// the game sets, and Physics.Raycast against the BoxColliders of active objects by layer. The step that
+// moves Rigidbodies and raises the collision and trigger messages is PhysicsWorld.cs.
 using System;
 using System.Collections.Generic;
 
@@ -66,10 +67,17 @@ namespace UnityEngine
 			float length = direction.magnitude;
 			if (length < 1e-6f) return false;
 			Vector3 dir = direction / length;
-			foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+			PhysicsWorld.Sync();
+			Vector3 end = origin + dir * Math.Min(maxDistance, 1e9f);
+			// The boxes near the segment, padded: the grid is as of the frame's physics step, and a box
+			// may have moved a little since (the test itself takes its present place).
+			Vector3 pad = Vector3.one * 0.25f;
+			Vector3 min = new Vector3(Math.Min(origin.x, end.x), Math.Min(origin.y, end.y), Math.Min(origin.z, end.z)) - pad;
+			Vector3 max = new Vector3(Math.Max(origin.x, end.x), Math.Max(origin.y, end.y), Math.Max(origin.z, end.z)) + pad;
+			foreach (PhysicsWorld.Entry e in PhysicsWorld.Query(min, max))
 			{
-				if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
-				if (Hits(box, origin, dir, maxDistance)) return true;
+				if ((layerMask & (1 << e.box.gameObject.layer)) == 0) continue;
+				if (Hits(e.box, origin, dir, maxDistance)) return true;
 			}
 			return false;
 		}

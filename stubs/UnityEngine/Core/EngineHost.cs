@@ -17,6 +17,7 @@ namespace UnityEngine
 		public static Action<string> SceneBuilder;
 		/// Runs after FixedUpdate each frame (the physics stand-in's step).
 		internal static event Action PhysicsStep;
+		static EngineHost() { PhysicsWorld.Attach(); }
 
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -25,6 +26,7 @@ namespace UnityEngine
 		static readonly HashSet<Component> pendingAwake = new HashSet<Component>();
 		static readonly List<Component> pendingOrder = new List<Component>();
 		static int suspended;
+		static bool compactDue;
 
 		/// Runs one frame.
 		public static void Step()
@@ -47,6 +49,12 @@ namespace UnityEngine
 			{
 				destroyQueue.Remove(pair);
 				if (pair.Key) DestroyNow(pair.Key);
+			}
+			if (compactDue)
+			{
+				GameObject.live.RemoveAll(g => g.destroyed);
+				behaviours.RemoveAll(mb => mb.destroyed);
+				compactDue = false;
 			}
 			foreach (AsyncOperation op in sceneLoads.ToArray())
 			{
@@ -176,7 +184,7 @@ namespace UnityEngine
 				foreach (Component c in go.components.ToArray()) DestroyComponent(c);
 				go.transform.DetachFromParent();
 				go.destroyed = true;
-				GameObject.live.Remove(go);
+				compactDue = true;
 			}
 			else if (obj is Component c)
 			{
@@ -193,7 +201,7 @@ namespace UnityEngine
 			{
 				Deactivate(mb);
 				if (mb.awoken) Call(mb, "OnDestroy");
-				behaviours.Remove(mb);
+				compactDue = true;
 			}
 			c.destroyed = true;
 		}

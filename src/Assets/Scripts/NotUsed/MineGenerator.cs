@@ -346,6 +346,7 @@ public class MineGenerator : Singleton<MineGenerator> {
 
 	void Start() {
 		mm = MineManager.Instance;
+		tileMapSerializer = mm.tileMapSerializer;
 
 		if (!loading) {
 			loading = true;
