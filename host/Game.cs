@@ -20,6 +20,7 @@ namespace MarsMinerHost
 			this.output = output;
 			EngineHost.Reset();
 			ScoreFlash.Messages.Clear();
+			ScreenPrinter.legendShown = false;
 			if (int.TryParse(Environment.GetEnvironmentVariable("MARSMINER_SEED"), out int seed))
 				UnityEngine.Random.InitState(seed);
 			EngineHost.SceneBuilder = Scenes.Build;

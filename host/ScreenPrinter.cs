@@ -36,7 +36,7 @@ namespace MarsMinerHost
 			PrintMine(output);
 		}
 
-		static bool legendShown;
+		internal static bool legendShown;
 
 		/// The rows around the miner (the respawn point before there is one), one character a tile.
 		static void PrintMine(TextWriter output)
