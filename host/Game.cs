@@ -45,12 +45,29 @@ namespace MarsMinerHost
 						EasyTouch.FireSwipeEnd(new Gesture { swipeVector = new Vector2(Number(words, 1), Number(words, 2)) });
 						EngineHost.Step();
 						break;
+					case "stick":
+						(Object.FindObjectOfType<UIManager_HUD>() ?? throw new HostError("no HUD")).MovementJoystick.SetAxes(Number(words, 1), Number(words, 2));
+						EngineHost.Step();
+						break;
+					case "press": HudButton(words[1]).Press(); EngineHost.Step(); break;
+					case "release": HudButton(words[1]).Release(); EngineHost.Step(); break;
 					default: output.WriteLine("error: unknown command '" + words[0] + "'"); break;
 				}
 			}
 			catch (HostError e) { output.WriteLine("error: " + e.Message); }
 			catch (IndexOutOfRangeException) { output.WriteLine("error: '" + line.Trim() + "' is missing an argument"); }
 			return true;
+		}
+
+		/// An ETCButton field of UIManager_HUD or PlayerManager.
+		static ETCButton HudButton(string field)
+		{
+			foreach (Type type in new[] { typeof(UIManager_HUD), typeof(PlayerManager) })
+			{
+				Object owner = Object.FindObjectOfType(type);
+				if (owner != null && type.GetField(field)?.GetValue(owner) is ETCButton button) return button;
+			}
+			throw new HostError("no HUD button '" + field + "'");
 		}
 
 		static float Number(string[] words, int index)

@@ -88,7 +88,7 @@ namespace MarsMinerHost
 			GameObject bag = Prefab("DroppedBackpack", prefabHolder, "OtherPhysics");
 			bag.Add<DroppedBackpack>();
 			bag.Add<Rigidbody>();
-			Box(bag, true, 0.5f);
+			PickupBoxes(bag);
 			mine.droppedBagPrefab = bag;
 
 			mine.ore_prefabs = new GameObject[(int)TileOre_ENUM.Num_Ores];
@@ -105,7 +105,7 @@ namespace MarsMinerHost
 					map.isMapTile = true;
 					map.radius = 8f;
 				}
-				else Box(ore, true, 0.5f);
+				else PickupBoxes(ore);
 				mine.ore_prefabs[(int)type] = ore;
 			}
 		}
@@ -190,6 +190,14 @@ namespace MarsMinerHost
 			GameObject prefab = Scenes.Obj(name, holder);
 			prefab.layer = LayerMask.NameToLayer(layer);
 			return prefab;
+		}
+
+		/// A small solid box that lands the body on the tiles, and a larger trigger child that the miner touches.
+		static void PickupBoxes(GameObject body)
+		{
+			Box(body, false, 0.4f);
+			GameObject pickup = Prefab("Pickup", body, LayerMask.LayerToName(body.layer));
+			Box(pickup, true, 0.8f);
 		}
 
 		static BoxCollider Box(GameObject go, bool trigger, float size = 1f)

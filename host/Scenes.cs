@@ -128,7 +128,112 @@ namespace MarsMinerHost
 
 		static GameObject[] LevelScene()
 		{
-			return new GameObject[0];
+			GameObject prefabs = Obj("LevelPrefabs", null, false);
+			var hud = Obj("HUD").Add<UIManager_HUD>();
+			Label("BackpackText", hud.backpackHUD = Obj("backpackHUD", hud.gameObject));
+			Label("MoneyText", hud.moneyHUD = Obj("moneyHUD", hud.gameObject));
+			Obj("O2Bar", hud.o2HUD = Obj("o2HUD", hud.gameObject)).Add<Scrollbar>();
+			Obj("FuelBar", hud.fuelHUD = Obj("fuelHUD", hud.gameObject)).Add<Scrollbar>();
+			hud.rewardPopup = Obj("rewardPopup", hud.gameObject, false);
+			foreach (string hidden in new[] { "AutoMineX", "JetpackOn", "PauseButtonImg2", "TeleportSurfaceButton", "TeleportNodeButton", "StoreButton",
+				"SaveButton", "LaunchButton", "OpenButton", "rewardButton", "tapControlButton" })
+				typeof(UIManager_HUD).GetField(hidden).SetValue(hud, Obj(hidden, hud.gameObject, false));
+
+			var player = Obj("PlayerManager").Add<PlayerManager>();
+			foreach (Type part in new[] { typeof(PlayerInventory), typeof(PlayerUpgrades), typeof(PlayerBackpack), typeof(PlayerO2Tank), typeof(PlayerFuelTank),
+				typeof(PlayerFlashlight), typeof(PlayerPrecision), typeof(PlayerStrength), typeof(MoneyMulitplier), typeof(EnergyDrinkEffect) })
+				player.gameObject.AddComponent(part);
+			player.GetComponent<PlayerBackpack>().droppedBagPrefab = MineManager.Instance.droppedBagPrefab;
+			player.JumpButton = hud.JumpButton = Obj("JumpButton", hud.gameObject).Add<ETCButton>();
+			player.JetpackButton = hud.JetpackButton = Obj("JetpackButton", hud.gameObject).Add<ETCButton>();
+			player.MiningLaserButton = hud.MiningLaserButton = Obj("MiningLaserButton", hud.gameObject).Add<ETCButton>();
+			hud.ElevatorUpButton = Obj("ElevatorUpButton", hud.gameObject).Add<ETCButton>();
+			hud.ElevatorDownButton = Obj("ElevatorDownButton", hud.gameObject).Add<ETCButton>();
+			foreach (ETCButton bought in new[] { hud.JumpButton, hud.JetpackButton, hud.MiningLaserButton, hud.ElevatorUpButton, hud.ElevatorDownButton })
+				bought.activated = bought.visible = false;
+
+			GameObject character = player.characterGO = Obj("Miner");
+			character.tag = "Player";
+			character.layer = LayerMask.NameToLayer("Player");
+			character.Add<BoxCollider>().size = new Vector3(0.8f, 0.9f, 1f);
+			character.Add<RaycastCharacterController>();
+			character.Add<CharacterTouchControls>();
+			character.Add<SimpleHealth>();
+			character.Add<DigController>();
+			Obj("Jetpack", character).Add<ParticleSystem>().gameObject.Add<JetpackParticle>();
+			GameObject model = player.characterModelGO = Obj("Model", character);
+			var animator = model.Add<PlayerMecanimAnimator>();
+			animator.controller = character.GetComponent<RaycastCharacterController>();
+			animator.animator = model.Add<Animator>();
+			animator.root = Obj("Ragdoll", model);
+			animator.root.Add<Rigidbody>().isKinematic = true;
+			animator.root.Add<BoxCollider>().enabled = false;
+			animator.root.layer = LayerMask.NameToLayer("OtherPhysics");
+			animator.root.Add<RagdollControl>();
+			player.parachuteGO = Obj("Parachute", model, false);
+			player.parachuteGO.Add<Animation>();
+			player.characterMesh = Obj("CharacterMesh", model).Add<SkinnedMeshRenderer>();
+			player.backpackMesh = Obj("BackpackMesh", model).Add<MeshRenderer>();
+			player.characterSkins = Materials("");
+			player.characterSkinsBackpack = Materials("Backpack");
+			player.characterMesh.material = player.characterSkins[0];
+			player.backpackMesh.material = player.characterSkinsBackpack[0];
+			player.characterSkinAccessories = new GameObject[(int)CharacterSkin_ENUM.Num_Skins];
+			foreach (string tool in new[] { "pickaxeLeft", "pickaxeRight", "pickaxeBack" })
+			{
+				GameObject holder = Obj(tool + "GO", model, tool == "pickaxeBack");
+				typeof(PlayerManager).GetField(tool + "GO").SetValue(player, holder);
+				typeof(PlayerManager).GetField(tool + "Upgrade").SetValue(player, new[] { "Iron", "Stone", "Zirconia" }.Select(n => Obj(n + "Pickaxe", holder, n == "Iron")).ToArray());
+			}
+			player.mineLaserLeftGO = Obj("mineLaserLeftGO", model, false);
+			player.mineLaserRightGO = Obj("mineLaserRightGO", model, false);
+			player.helmetSpikeGO = Obj("helmetSpikeGO", model, false);
+			player.normalBulletPrefab = Bullet<MiningLaserBullet>("NormalBullet", prefabs);
+			player.largeBulletPrefab = Bullet<MiningLaserChargedBullet>("LargeBullet", prefabs);
+			player.largeBulletParticlePrefab = Obj("LargeBulletParticle", prefabs);
+
+			var shop = Obj("Shop").Add<UIManager_Shop>();
+			shop.IAP_Manager = shop.gameObject.Add<Purchaser>();
+			shop.shopWindow = Obj("shopWindow", shop.gameObject, false);
+			shop.shopButton = Obj("shopButton", shop.gameObject, false);
+			Filler.Under[shop] = Filler.Under[shop.IAP_Manager] = shop.shopWindow;
+			var pips = new Dictionary<string, int> { { "Backpack", (int)BackpackLevel_ENUM._MaxLevel }, { "Flashlight", (int)FlashlightLevel_ENUM._MaxLevel },
+				{ "O2Tank", (int)O2TankLevel_ENUM._MaxLevel }, { "FuelTank", (int)FuelTankLevel_ENUM._MaxLevel }, { "Strength", (int)StrengthLevel_ENUM._MaxLevel },
+				{ "Precision", (int)PrecisionLevel_ENUM._MaxLevel }, { "Jump", 1 }, { "Pickaxe", 1 }, { "MineLaser", 0 } };
+			foreach (var pip in pips)
+				typeof(UIManager_Shop).GetField(pip.Key + "UpgradeProgress").SetValue(shop, Enumerable.Range(0, pip.Value + 1).Select(i => Obj(pip.Key + "Pip" + i, shop.shopWindow, false)).ToArray());
+
+			var inventory = Obj("UIManager_Inventory").Add<UIManager_Inventory>();
+			inventory.inventoryBkg = (RectTransform)new GameObject("inventoryBkg", typeof(RectTransform)).transform;
+			inventory.inventoryBkg.SetParent(inventory.transform, false);
+			inventory.inventoryBkg.anchoredPosition = new Vector2(0, -200);
+			Filler.Under[inventory] = inventory.inventoryBkg.gameObject;
+			var ragdollLabel = Obj("UIRagdollDistLabelUpdate").Add<UIRagdollDistLabelUpdate>();
+			ragdollLabel.titleTextGO = Obj("titleTextGO", ragdollLabel.gameObject, false);
+			Filler.Under[ragdollLabel] = ragdollLabel.titleTextGO;
+
+			var popUp = Obj("UIManager_PopUp").Add<UIManager_PopUp>();
+			popUp.popUpText = Label("popUpText", popUp.popUpWindow = Obj("popUpWindow", popUp.gameObject, false));
+			popUp.infoPopUpText = Label("infoPopUpText", popUp.infoPopUpWindow = Obj("infoPopUpWindow", popUp.gameObject, false));
+
+			var camera = Obj("Main Camera").Add<CameraFollow2D>();
+			var roots = new List<GameObject> { prefabs, hud.gameObject, player.gameObject, character, shop.gameObject, inventory.gameObject, ragdollLabel.gameObject, popUp.gameObject, camera.gameObject };
+			foreach (Type manager in new[] { typeof(UIManager_Stats), typeof(UIManager_Tutorial),
+				typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(UnityEngine.EventSystems.EventSystem) })
+				roots.Add(Obj(manager.Name).AddComponent(manager).gameObject);
+			return roots.ToArray();
+		}
+
+		/// A laser bullet prefab: the bullet's script, a Rigidbody that flies without gravity and a trigger.
+		static GameObject Bullet<T>(string name, GameObject prefabs) where T : Component
+		{
+			GameObject bullet = Obj(name, prefabs);
+			bullet.Add<T>();
+			bullet.Add<Rigidbody>().useGravity = false;
+			var box = bullet.Add<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(0.3f, 0.3f, 1f);
+			return bullet;
 		}
 
 		internal static GameObject Obj(string name, GameObject parent = null, bool active = true)
@@ -150,10 +255,13 @@ namespace MarsMinerHost
 	}
 
 	/// Gives every unset field of the scene's project components what Unity's serializer leaves there:
-	/// an existing component of that type in the scene or a named child object holding one, an empty
+	/// the scene's script of that type or a named child object holding the component, an empty
 	/// list or array, an empty string, a new serializable object.
 	public static class Filler
 	{
+		/// Where the filled children of a component go, when not on its own object (a window's contents).
+		public static readonly Dictionary<MonoBehaviour, GameObject> Under = new Dictionary<MonoBehaviour, GameObject>();
+
 		public static void Fill(IEnumerable<GameObject> roots)
 		{
 			var queue = new Queue<(MonoBehaviour, int)>(roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).Select(m => (m, 0)));
@@ -168,6 +276,13 @@ namespace MarsMinerHost
 					if (value != null) field.SetValue(component, value);
 				}
 			}
+			Under.Clear();
+		}
+
+		/// Windows and popups start hidden.
+		static bool StartsHidden(string name)
+		{
+			return name.EndsWith("Window") || name.EndsWith("PopUp") || name.EndsWith("Popup");
 		}
 
 		static IEnumerable<FieldInfo> Fields(Type type)
@@ -184,13 +299,22 @@ namespace MarsMinerHost
 			if (type == typeof(string)) return "";
 			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
-			if (type == typeof(GameObject)) return depth < 3 ? Scenes.Obj(field.Name, owner.gameObject) : null;
+			GameObject parent = Under.TryGetValue(owner, out GameObject under) ? under : owner.gameObject;
+			if (type == typeof(GameObject)) return depth < 3 ? Scenes.Obj(field.Name, parent, !StartsHidden(field.Name)) : null;
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				Component existing = owner.gameObject.scene.GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<Component>(true)).FirstOrDefault(type.IsInstanceOfType);
+				if (typeof(Transform).IsAssignableFrom(type))
+				{
+					var own = new GameObject(field.Name, type);
+					own.transform.SetParent(parent.transform, false);
+					return own.transform;
+				}
+				// a script (a manager, the controller) is the scene's one; a widget or engine part is the field's own
+				Component existing = type.Assembly != typeof(LevelManager).Assembly || typeof(ETCBase).IsAssignableFrom(type) ? null
+					: owner.gameObject.scene.GetRootGameObjects().SelectMany(g => g.GetComponentsInChildren<Component>(true)).FirstOrDefault(type.IsInstanceOfType);
 				if (existing != null || type.IsAbstract || depth >= 3) return existing;
-				GameObject child = Scenes.Obj(field.Name, owner.gameObject);
-				Component added = typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
+				GameObject child = Scenes.Obj(field.Name, parent);
+				Component added = child.AddComponent(type);
 				if (added is MonoBehaviour mb) queue.Enqueue((mb, depth + 1));
 				return added;
 			}

@@ -28,7 +28,11 @@ namespace MarsMinerHost
 			output.WriteLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
 			output.WriteLine("shown: " + string.Join(", ", ShownObjects().Select(PathOf)));
 			foreach (Text text in Object.FindObjectsOfType<Text>())
-				if (!string.IsNullOrEmpty(text.text)) output.WriteLine("  " + PathOf(text.gameObject) + ": " + text.text);
+				if (!string.IsNullOrEmpty(text.text) && OnScreen(text.gameObject)) output.WriteLine("  " + PathOf(text.gameObject) + ": " + text.text);
+			foreach (Scrollbar bar in Object.FindObjectsOfType<Scrollbar>())
+				output.WriteLine("  " + PathOf(bar.gameObject) + ": " + (bar.size * 100).ToString("0") + "%");
+			var controls = Object.FindObjectsOfType<ETCBase>().Where(c => c.visible).Select(c => c.name + (c is ETCButton b && b.pressed ? " (pressed)" : "")).ToList();
+			if (controls.Count > 0) output.WriteLine("controls: " + string.Join(", ", controls));
 			foreach (SkinnedMeshRenderer mesh in Object.FindObjectsOfType<SkinnedMeshRenderer>())
 				output.WriteLine("skin: " + (mesh.material == null ? "none" : mesh.material.name));
 			foreach (string message in ScoreFlash.Messages) output.WriteLine("flash: " + message);
@@ -46,7 +50,7 @@ namespace MarsMinerHost
 			if (systems == null || mine == null || !mine.MapLoaded || systems.MineTileSystem == null) return;
 			TileSystem tiles = systems.MineTileSystem;
 			var player = Object.FindObjectOfType<PlayerManager>();
-			TileIndex centre = player != null && player.characterGO != null ? tiles.ClosestTileIndexFromWorld(player.characterGO.transform.position) : mine.respawnPoint;
+			TileIndex centre = player != null ? player.GetPlayerTileIndex() : mine.respawnPoint;
 			if (!legendShown)
 			{
 				output.WriteLine(Legend);
@@ -60,6 +64,14 @@ namespace MarsMinerHost
 					line.Append(row == centre.row && column == centre.column && player != null ? '@' : TileChar(systems, row, column));
 				output.WriteLine(line.ToString());
 			}
+		}
+
+		/// Not slid off the screen: a panel moved below it (RectTransform y &lt; 0) hides what it holds.
+		static bool OnScreen(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t is RectTransform panel && panel.anchoredPosition.y < 0) return false;
+			return true;
 		}
 
 		static bool NotUI(Component c)
@@ -104,7 +116,7 @@ namespace MarsMinerHost
 					IEnumerable items = value is GameObject ? new[] { value } : value as IEnumerable<GameObject>;
 					if (items == null) continue;
 					foreach (GameObject go in items)
-						if (go != null && go.activeInHierarchy && seen.Add(go) && !go.GetComponents<Component>().Any(NotUI)) yield return go;
+						if (go != null && go.activeInHierarchy && OnScreen(go) && seen.Add(go) && !go.GetComponents<Component>().Any(NotUI)) yield return go;
 				}
 			}
 		}

@@ -147,10 +147,10 @@ public class PlayerManager : Singleton<PlayerManager> {
 	// Use this for initialization
 	void Start () {
 
-		Singleton<UIManager_HUD>.instance.HideLaunchButton();
-		Singleton<UIManager_HUD>.instance.HideSaveButton();
-		Singleton<UIManager_HUD>.instance.HideRewardButton();
-		Singleton<UIManager_HUD>.instance.HideOpenButton();
+		Singleton<UIManager_HUD>.Instance.HideLaunchButton();
+		Singleton<UIManager_HUD>.Instance.HideSaveButton();
+		Singleton<UIManager_HUD>.Instance.HideRewardButton();
+		Singleton<UIManager_HUD>.Instance.HideOpenButton();
 		Singleton<UIManager_Shop>.Instance.HideShopButton();
 
 		if (LevelManager.Instance.tutorialLevel)
@@ -1034,7 +1034,7 @@ public class PlayerManager : Singleton<PlayerManager> {
 			pgo = CFX_SpawnSystem.GetNextObject(Singleton<MineManager>.Instance.mineLaserHitParticlePrefab);
 			pgo.transform.position = position;
 			
-			laserChargeSound = SoundManager.PlaySFX(SoundManager.LoadFromGroup("Ding"), false, 0, float.MaxValue, float.MaxValue, Vector3.zero);
+			SoundManager.PlaySFX(SoundManager.LoadFromGroup("Ding"), false, 0, float.MaxValue, float.MaxValue, Vector3.zero);
 		}
 	}
 }

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine's 3D physics (Physics, Collider, BoxCollider, Rigidbody, Collision): the state
-// the game sets, and Physics.Raycast against the BoxColliders of active objects by layer. The step that
-// moves Rigidbodies and raises the collision and trigger messages is PhysicsWorld.cs.
+// Stand-in for UnityEngine's 3D physics (Physics, Collider, BoxCollider, Rigidbody, Collision, RaycastHit): the
+// state the game sets, and Physics.Raycast (with or without the hit) against the BoxColliders of active objects
+// by layer. The step that moves Rigidbodies and raises the collision and trigger messages is PhysicsWorld.cs.
 using System;
 using System.Collections.Generic;
 
@@ -56,6 +56,24 @@ namespace UnityEngine
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 	}
 
+	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+	/// What a Raycast met: the collider, the point and the distance along the ray.
+	public struct RaycastHit
+	{
+		public RaycastHit(Collider collider, Vector3 point, float distance)
+		{
+			this.collider = collider;
+			this.point = point;
+			this.distance = distance;
+		}
+
+		public Collider collider { get; }
+		public Vector3 point { get; }
+		public float distance { get; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
 	public static class Physics
 	{
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
@@ -64,6 +82,14 @@ namespace UnityEngine
 		/// within maxDistance. Triggers count; a box the ray starts inside does not, as in Unity.
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
 		{
+			return Raycast(origin, direction, out _, maxDistance, layerMask, QueryTriggerInteraction.Collide);
+		}
+
+		/// As Raycast above, with the nearest hit told in hitInfo; Ignore leaves triggers out.
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask,
+			QueryTriggerInteraction queryTriggerInteraction)
+		{
+			hitInfo = default;
 			float length = direction.magnitude;
 			if (length < 1e-6f) return false;
 			Vector3 dir = direction / length;
@@ -74,15 +100,19 @@ namespace UnityEngine
 			Vector3 pad = Vector3.one * 0.25f;
 			Vector3 min = new Vector3(Math.Min(origin.x, end.x), Math.Min(origin.y, end.y), Math.Min(origin.z, end.z)) - pad;
 			Vector3 max = new Vector3(Math.Max(origin.x, end.x), Math.Max(origin.y, end.y), Math.Max(origin.z, end.z)) + pad;
+			float best = float.PositiveInfinity;
 			foreach (PhysicsWorld.Entry e in PhysicsWorld.Query(min, max))
 			{
 				if ((layerMask & (1 << e.box.gameObject.layer)) == 0) continue;
-				if (Hits(e.box, origin, dir, maxDistance)) return true;
+				if (e.box.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore) continue;
+				float d = Hits(e.box, origin, dir, maxDistance);
+				if (d >= 0f && d < best) { best = d; hitInfo = new RaycastHit(e.box, origin + dir * d, d); }
 			}
-			return false;
+			return best < float.PositiveInfinity;
 		}
 
-		static bool Hits(BoxCollider box, Vector3 origin, Vector3 dir, float maxDistance)
+		/// The distance along the ray to where it enters the box, or -1 when it misses.
+		static float Hits(BoxCollider box, Vector3 origin, Vector3 dir, float maxDistance)
 		{
 			// Take the ray into the box's own space, from the root down. The ray's parameter stays the world
 			// distance, since the direction is carried through the same linear maps without normalising.
@@ -93,17 +123,17 @@ namespace UnityEngine
 			{
 				Transform t = chain[i];
 				Vector3 s = t.localScale;
-				if (s.x == 0f || s.y == 0f || s.z == 0f) return false;
+				if (s.x == 0f || s.y == 0f || s.z == 0f) return -1f;
 				Quaternion inverse = Quaternion.Inverse(Quaternion.Normalize(t.localRotation));
 				o = Divide(inverse * (o - t.localPosition), s);
 				d = Divide(inverse * d, s);
 			}
 			Vector3 c = box.center, size = box.size;
 			float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
-			if (!Slab(o.x, d.x, c.x, Math.Abs(size.x) / 2f, ref enter, ref exit)) return false;
-			if (!Slab(o.y, d.y, c.y, Math.Abs(size.y) / 2f, ref enter, ref exit)) return false;
-			if (!Slab(o.z, d.z, c.z, Math.Abs(size.z) / 2f, ref enter, ref exit)) return false;
-			return enter >= 0f && enter <= maxDistance;
+			if (!Slab(o.x, d.x, c.x, Math.Abs(size.x) / 2f, ref enter, ref exit)) return -1f;
+			if (!Slab(o.y, d.y, c.y, Math.Abs(size.y) / 2f, ref enter, ref exit)) return -1f;
+			if (!Slab(o.z, d.z, c.z, Math.Abs(size.z) / 2f, ref enter, ref exit)) return -1f;
+			return enter >= 0f && enter <= maxDistance ? enter : -1f;
 		}
 
 		/// Narrows [enter, exit] to where the ray is between the two faces of one axis.

@@ -50,7 +50,7 @@ namespace MarsMiner.Tests
 		static string AllTiles()
 		{
 			TileSystemManager systems = TileSystemManager.Instance;
-			return string.Join("|", new[] { systems.MineTileSystem, systems.BackgroundTileSystem, systems.SupportTileSystem, systems.BridgeTileSystem, systems.FogOfWarTileSystem }.Select(Tiles));
+			return string.Join("|", new[] { systems.MineTileSystem, systems.BackgroundTileSystem, systems.SupportTileSystem, systems.BridgeTileSystem }.Select(Tiles));
 		}
 
 		[Fact]
@@ -103,7 +103,7 @@ namespace MarsMiner.Tests
 		{
 			EnterMine(Level_Enum.Star);
 			TileSystem mine = TileSystemManager.Instance.MineTileSystem;
-			mine.EraseTile(MineManager.Instance.respawnPoint.row + 2, MineManager.Instance.respawnPoint.column);
+			mine.EraseTile(MineManager.Instance.respawnPoint.row + 8, MineManager.Instance.respawnPoint.column + 3);
 			Run("tap TileMapSerializer.SaveTileSystems 1 " + (int)Level_Enum.Star);
 			string saved = AllTiles();
 

@@ -1,10 +1,96 @@
 using UnityEngine;
 
-// Turns the HUD's joystick, tap controls and buttons into the character controller's input.
+// Turns the HUD's joystick and buttons (jump, jetpack, mining laser) into the character controller's input.
 public class CharacterTouchControls : RaycastCharacterInput {
+
+	public float laserFullChargeTime = 1f;
+
+	UIManager_HUD hud;
+	bool jetpackButtonWasPressed;
+	bool laserButtonWasPressed;
+	bool laserCharging;
+	bool laserFullyCharged;
+	float laserChargeStart;
+
+	void Start()
+	{
+		hud = Singleton<UIManager_HUD>.Instance;
+	}
+
+	void Update()
+	{
+		if (!hud.tapControls)
+		{
+			x = hud.MovementJoystick.axisX.axisValue;
+			y = hud.MovementJoystick.axisY.axisValue;
+		}
+
+		jumpButtonDown = hud.JumpButton.pressed && !jumpButtonHeld;
+		jumpButtonHeld = hud.JumpButton.pressed;
+
+		if (hud.JetpackButton.pressed && !jetpackButtonWasPressed)
+		{
+			jetpackToggleOn = !jetpackToggleOn;
+			hud.SetJetpackImage(jetpackToggleOn);
+		}
+		jetpackButtonWasPressed = hud.JetpackButton.pressed;
+
+		UpdateMiningLaser();
+	}
+
+	// The laser fires when its button is let go; held with the charge upgrade it charges first
+	void UpdateMiningLaser()
+	{
+		PlayerManager pm = Singleton<PlayerManager>.Instance;
+		bool pressed = hud.MiningLaserButton.pressed;
+
+		if (pressed && !laserButtonWasPressed)
+		{
+			AimMiningLaser(pm);
+			laserCharging = pm.ChargeBulletStart();
+			laserFullyCharged = false;
+			laserChargeStart = Time.time;
+		}
+		else if (pressed && laserCharging && !laserFullyCharged && Time.time - laserChargeStart >= laserFullChargeTime)
+		{
+			laserFullyCharged = true;
+			pm.ChargeBulletFullyCharged();
+		}
+		else if (!pressed && laserButtonWasPressed)
+		{
+			if (laserCharging)
+			{
+				pm.ChargeBulletStop();
+				pm.FireChargedBullet(Mathf.Min(1f, Mathf.Max(0.25f, (Time.time - laserChargeStart) / laserFullChargeTime)));
+			}
+			else
+				pm.FireBullet();
+			laserCharging = false;
+			pm.controller.ForceSetCharacterMineState(CharacterMineState.IDLE);
+			pm.EnablePreviousTool();
+		}
+		laserButtonWasPressed = pressed;
+	}
+
+	void AimMiningLaser(PlayerManager pm)
+	{
+		if (y > 0.5f)
+			pm.controller.ForceSetCharacterMineState(CharacterMineState.MINELASERUP);
+		else if (y < -0.5f)
+			pm.controller.ForceSetCharacterMineState(CharacterMineState.MINELASERDOWN);
+		else
+			pm.controller.ForceSetCharacterMineState(CharacterMineState.MINELASERFORWARD);
+
+		if (pm.controller.CurrentDirection < 0)
+			pm.EnableLeftMiningLaser();
+		else
+			pm.EnableRightMiningLaser();
+	}
 
 	public void PointerUp()
 	{
+		x = 0f;
+		y = 0f;
 	}
 
 	public void JetpackOff()

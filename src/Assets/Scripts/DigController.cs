@@ -1,0 +1,93 @@
+using UnityEngine;
+using Rotorz.Tile;
+
+// Digs with the pickaxe while the miner pushes into a minable tile left, right or down, and spends air on
+// moving, jumping and digging and fuel on the jetpack.
+public class DigController : MonoBehaviour {
+
+	public float strikeInterval = 0.25f;
+
+	RaycastCharacterController controller;
+	float nextStrikeTime;
+	bool digging;
+
+	void Start()
+	{
+		controller = GetComponent<RaycastCharacterController>();
+		controller.CharacterAnimationEvent += CharacterAnimationEvent;
+	}
+
+	void CharacterAnimationEvent(CharacterState state, CharacterState previousState)
+	{
+		if (state == CharacterState.JUMPING || state == CharacterState.DOUBLE_JUMPING)
+			Singleton<PlayerManager>.Instance.o2Tank.DecrementO2Jump();
+	}
+
+	void Update()
+	{
+		PlayerManager pm = Singleton<PlayerManager>.Instance;
+		if (pm.playerDead || controller.MineState >= CharacterMineState.MINELASERFORWARD)
+			return;
+
+		RaycastCharacterInput input = controller.characterInput;
+		if (input.x != 0f || (input.y != 0f && controller.State == CharacterState.CLIMBING))
+			pm.o2Tank.DecrementO2Move();
+		if (controller.State == CharacterState.JETPACK)
+			pm.fuelTank.DecrementFuelMove();
+
+		TileIndex playerIndex = pm.GetPlayerTileIndex();
+		TileIndex target = playerIndex;
+		MineDirection direction;
+		CharacterMineState mineState;
+		if (input.x > 0.5f) {
+			target.column += 1;
+			direction = MineDirection.FROMLEFT;
+			mineState = controller.State == CharacterState.CLIMBING ? CharacterMineState.CLIMBMINERIGHT : CharacterMineState.MINEFORWARD;
+		} else if (input.x < -0.5f) {
+			target.column -= 1;
+			direction = MineDirection.FROMRIGHT;
+			mineState = controller.State == CharacterState.CLIMBING ? CharacterMineState.CLIMBMINELEFT : CharacterMineState.MINEFORWARD;
+		} else if (input.y < -0.5f && controller.State != CharacterState.CLIMBING) {
+			target.row += 1;
+			direction = MineDirection.FROMABOVE;
+			mineState = CharacterMineState.MINEDOWN;
+		} else {
+			StopDigging(pm);
+			return;
+		}
+
+		TileData td = Singleton<TileSystemManager>.Instance.MineTileSystem.GetTile(target);
+		if (td == null || TileFlags.TileIsItem(td.UserFlags) || TileFlags.GetTileType(td.UserFlags) == TileType_ENUM.SkySurface) {
+			StopDigging(pm);
+			return;
+		}
+
+		if (!digging) {
+			digging = true;
+			nextStrikeTime = Time.time;
+			if (target.column < playerIndex.column)
+				pm.EnableLeftPickaxe();
+			else
+				pm.EnableRightPickaxe();
+		}
+		if (controller.MineState != mineState)
+			controller.ForceSetCharacterMineState(mineState);
+
+		if (Time.time >= nextStrikeTime) {
+			nextStrikeTime = Time.time + strikeInterval;
+			pm.o2Tank.DecrementO2Mine();
+			bool canMineStoneFall = pm.inventory.Own(InventoryItem_Enum.StonePickaxe) || pm.inventory.Own(InventoryItem_Enum.ZirconiaPickaxe);
+			bool canMineStoneNoFall = pm.inventory.Own(InventoryItem_Enum.ZirconiaPickaxe);
+			Singleton<MineManager>.Instance.MineTileAtIndex(target, canMineStoneFall, canMineStoneNoFall, pm.strength.currStrength, direction);
+		}
+	}
+
+	void StopDigging(PlayerManager pm)
+	{
+		if (digging) {
+			digging = false;
+			controller.ForceSetCharacterMineState(CharacterMineState.IDLE);
+			pm.DisablePickaxe();
+		}
+	}
+}
