@@ -217,6 +217,8 @@ namespace MarsMinerHost
 			popUp.infoPopUpText = Label("infoPopUpText", popUp.infoPopUpWindow = Obj("infoPopUpWindow", popUp.gameObject, false));
 
 			var camera = Obj("Main Camera").Add<CameraFollow2D>();
+			hud.MapButton = Obj("MapButton", hud.gameObject).Add<ETCButton>();
+			hud.MapButton.onDown += camera.ToggleMapMode;
 			var roots = new List<GameObject> { prefabs, hud.gameObject, player.gameObject, character, shop.gameObject, inventory.gameObject, ragdollLabel.gameObject, popUp.gameObject, camera.gameObject };
 			foreach (Type manager in new[] { typeof(UIManager_Stats), typeof(UIManager_Tutorial),
 				typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(UnityEngine.EventSystems.EventSystem) })

@@ -56,12 +56,16 @@ namespace MarsMinerHost
 				output.WriteLine(Legend);
 				legendShown = true;
 			}
+			if (player != null && player.playerDead) output.WriteLine("miner: dead");
+			var loose = new Dictionary<(int, int), char>();
+			foreach (Ore ore in Object.FindObjectsOfType<Ore>()) loose[Index(tiles, ore.transform.position)] = '+';
+			foreach (DroppedBackpack bag in Object.FindObjectsOfType<DroppedBackpack>()) loose[Index(tiles, bag.transform.position)] = '&';
 			output.WriteLine("mine rows " + Math.Max(0, centre.row - 10) + ".." + Math.Min(tiles.RowCount - 1, centre.row + 10) + " around row " + centre.row + ", column " + centre.column + ":");
 			for (int row = Math.Max(0, centre.row - 10); row <= Math.Min(tiles.RowCount - 1, centre.row + 10); row++)
 			{
 				var line = new StringBuilder();
 				for (int column = Math.Max(0, centre.column - 30); column <= Math.Min(tiles.ColumnCount - 1, centre.column + 30); column++)
-					line.Append(row == centre.row && column == centre.column && player != null ? '@' : TileChar(systems, row, column));
+					line.Append(row == centre.row && column == centre.column && player != null ? '@' : loose.TryGetValue((row, column), out char thing) ? thing : TileChar(systems, row, column));
 				output.WriteLine(line.ToString());
 			}
 		}
@@ -79,7 +83,13 @@ namespace MarsMinerHost
 			return c is Collider || c is Rigidbody || c is MonoBehaviour && c.GetType().Assembly == typeof(LevelManager).Assembly;
 		}
 
-		const string Legend = "legend: @ miner, ~ fog, # boundary, _ surface, . , ; : crust 0-3, O falling stone, 0 stone, / \\ mountain edge, "
+		static (int, int) Index(TileSystem tiles, Vector3 position)
+		{
+			TileIndex index = tiles.ClosestTileIndexFromWorld(position);
+			return (index.row, index.column);
+		}
+
+		const string Legend = "legend: @ miner, + loose ore, & dropped bag, ~ fog, # boundary, _ surface, . , ; : crust 0-3, O falling stone, 0 stone, / \\ mountain edge, "
 			+ "ores: i iron l lead n nickel c cobalt u copper s silver g gold p platinum U uranium D diamond A amethyst S sapphire R ruby G garnet E emerald T topaz "
 			+ "M map B bones F fossil * artifact ? collectible X box, items: H ladder | support = bridge e elevator o O2 station $ store f fuel station ^ rocket r respawn W end of trial";
 

@@ -19,6 +19,9 @@ public class UIManager_PopUp : Singleton<UIManager_PopUp> {
 
 	public bool popupShowing;
 
+	// the HUD's controls are hidden while a message shows
+	bool controlsHidden;
+
 	public void AddToMessageQueue(string text)
 	{
 		messageQueue.Enqueue(text);
@@ -39,6 +42,12 @@ public class UIManager_PopUp : Singleton<UIManager_PopUp> {
 			popUpWindow.SetActive(true);
 
 			popupShowing = true;
+
+			if (!Singleton<UIManager_HUD>.Instance.UIHidden)
+			{
+				Singleton<UIManager_HUD>.Instance.HideUIControls(true);
+				controlsHidden = true;
+			}
 		}
 	}
 
@@ -53,6 +62,11 @@ public class UIManager_PopUp : Singleton<UIManager_PopUp> {
 
 			if(messageQueue.Count > 0)
 				ShowPopUp();
+			else if (controlsHidden)
+			{
+				Singleton<UIManager_HUD>.Instance.ShowUIControls();
+				controlsHidden = false;
+			}
 		}
 	}
 
