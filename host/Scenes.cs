@@ -155,7 +155,7 @@ namespace MarsMinerHost
 			GameObject character = player.characterGO = Obj("Miner");
 			character.tag = "Player";
 			character.layer = LayerMask.NameToLayer("Player");
-			character.Add<BoxCollider>().size = new Vector3(0.8f, 0.9f, 1f);
+			character.Add<BoxCollider>().isTrigger = true;
 			character.Add<RaycastCharacterController>();
 			character.Add<CharacterTouchControls>();
 			character.Add<SimpleHealth>();
@@ -185,8 +185,10 @@ namespace MarsMinerHost
 				typeof(PlayerManager).GetField(tool + "GO").SetValue(player, holder);
 				typeof(PlayerManager).GetField(tool + "Upgrade").SetValue(player, new[] { "Iron", "Stone", "Zirconia" }.Select(n => Obj(n + "Pickaxe", holder, n == "Iron")).ToArray());
 			}
-			player.mineLaserLeftGO = Obj("mineLaserLeftGO", model, false);
-			player.mineLaserRightGO = Obj("mineLaserRightGO", model, false);
+			player.mineLaserLeftGO = Obj("mineLaserLeftGO", character, false);
+			player.mineLaserLeftGO.transform.localPosition = new Vector3(-0.45f, 0.45f, 0);
+			player.mineLaserRightGO = Obj("mineLaserRightGO", character, false);
+			player.mineLaserRightGO.transform.localPosition = new Vector3(0.45f, 0.45f, 0);
 			player.helmetSpikeGO = Obj("helmetSpikeGO", model, false);
 			player.normalBulletPrefab = Bullet<MiningLaserBullet>("NormalBullet", prefabs);
 			player.largeBulletPrefab = Bullet<MiningLaserChargedBullet>("LargeBullet", prefabs);
@@ -226,7 +228,8 @@ namespace MarsMinerHost
 			return roots.ToArray();
 		}
 
-		/// A laser bullet prefab: the bullet's script, a Rigidbody that flies without gravity and a trigger.
+		/// A laser bullet prefab: the bullet's script, a Rigidbody that flies without gravity and a small trigger
+		/// (the bullets act on the tile under their centre as they touch it).
 		static GameObject Bullet<T>(string name, GameObject prefabs) where T : Component
 		{
 			GameObject bullet = Obj(name, prefabs);
@@ -234,7 +237,7 @@ namespace MarsMinerHost
 			bullet.Add<Rigidbody>().useGravity = false;
 			var box = bullet.Add<BoxCollider>();
 			box.isTrigger = true;
-			box.size = new Vector3(0.3f, 0.3f, 1f);
+			box.size = new Vector3(0.02f, 0.02f, 1f);
 			return bullet;
 		}
 

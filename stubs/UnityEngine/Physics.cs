@@ -27,16 +27,17 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 
 		/// The force changes the velocity by force / mass at once; a kinematic body is not moved by forces.
+		/// A force over one physics step (Unity's ForceMode.Force).
 		public void AddForce(Vector3 force)
 		{
-			if (!isKinematic) velocity += force / mass;
+			if (!isKinematic) velocity += force * Time.fixedDeltaTime / mass;
 		}
 
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 
 		public void AddTorque(Vector3 torque)
 		{
-			if (!isKinematic) angularVelocity += torque / mass;
+			if (!isKinematic) angularVelocity += torque * Time.fixedDeltaTime / mass;
 		}
 	}
 

@@ -59,6 +59,29 @@ namespace MarsMiner.Tests
 			Assert.Contains("BackpackText: 1/10", screen);
 			Assert.Contains("depthText: " + Player.playerDepth, screen);
 			Assert.True(Player.o2Tank.O2Remaining < Player.o2Tank.currO2TankSize);
+			TileIndex now = Player.GetPlayerTileIndex();
+			Assert.Null(TileSystemManager.Instance.FogOfWarTileSystem.GetTile(now.row, now.column + Player.flashlight.currFlashlightFogRadius));
+		}
+
+		[Fact]
+		public void ABoxOpensFromTheHudAndAnArtifactLeavesTheList()
+		{
+			EnterMeteor();
+			TileIndex spot = StandAt(Player.GetPlayerTileIndex().row, DiggableSpot().column);
+			MineGenerator.Instance.ore_brushes[(int)TileOre_ENUM.Box][0].Paint(Tiles, spot.row + 1, spot.column);
+			Assert.Contains("HUD/OpenButton", Screen("stick 0 -1", "wait 4", "stick 0 0", "wait 0.5"));
+			int items = Items();
+			Run("tap UIManager_HUD.OnClick_OpenButton", "wait 0.5");
+			Assert.True(Items() > items || Object.FindObjectsOfType<Ore>().Length > 0);
+			Assert.DoesNotContain(Object.FindObjectsOfType<Ore>(), o => o.type == TileOre_ENUM.Box);
+
+			TileIndex at = Player.GetPlayerTileIndex();
+			MineGenerator.Instance.ore_brushes[(int)TileOre_ENUM.Artifact][0].Paint(Tiles, at.row + 1, at.column);
+			MineManager.Instance.artifactLocationList.Add(Tiles.WorldPositionFromTileIndex(new TileIndex(at.row + 1, at.column)));
+			int artifacts = MineManager.Instance.artifactLocationList.Count;
+			Run("stick 0 -1", "wait 4", "stick 0 0", "wait 0.5");
+			Assert.Contains(TileOre_ENUM.Artifact, Player.backpack.backpackList);
+			Assert.Equal(artifacts - 1, MineManager.Instance.artifactLocationList.Count);
 		}
 	
 
@@ -163,6 +186,121 @@ namespace MarsMiner.Tests
 			Assert.Equal(new[] { TileOre_ENUM.Gold, TileOre_ENUM.Iron }, Player.backpack.backpackList);
 			Assert.Empty(MineManager.Instance.droppedBackpackLocationList);
 			Assert.True(bag == null);
+		}
+	
+
+		[Fact]
+		public void AFallingStoneThatLandsOnTheMinerKillsIt()
+		{
+			EnterMeteor();
+			TileIndex spot = StandAt(Player.GetPlayerTileIndex().row, DiggableSpot().column);
+			Run("stick 0 -1", "wait 3", "stick 0 0", "wait 0.5");
+			TileIndex bottom = Player.GetPlayerTileIndex();
+			Tiles.EraseTile(bottom.row - 2, bottom.column);
+			MineGenerator.Instance.mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(Tiles, bottom.row - 2, bottom.column);
+			Tiles.EraseTile(bottom.row - 1, bottom.column);
+			Tiles.RefreshSurroundingTiles(new TileIndex(bottom.row - 1, bottom.column), RefreshFlags.PreservePaintedFlags);
+			Run("wait 3");
+			Assert.True(Player.playerDead);
+			Assert.Equal(1, Player.playerStats.totalStoneDeaths);
+		}
+
+		[Fact]
+		public void StonesNeedTheirPickaxe()
+		{
+			EnterMeteor(",\"OwnStonePickaxe\":1");
+			TileIndex spot = StandAt(Player.GetPlayerTileIndex().row, DiggableSpot().column);
+			Tiles.EraseTile(spot.row + 1, spot.column);
+			MineGenerator.Instance.mine_brushes[(int)TileType_ENUM.StoneNoFall][0].Paint(Tiles, spot.row + 1, spot.column);
+			Run("stick 0 -1", "wait 2", "stick 0 0");
+			Assert.Equal(TileType_ENUM.StoneNoFall, TileFlags.GetTileType(Tiles.GetTile(spot.row + 1, spot.column).UserFlags));
+
+			MineGenerator.Instance.mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(Tiles, spot.row + 1, spot.column);
+			Run("stick 0 -1", "wait 2", "stick 0 0");
+			Assert.True(Player.GetPlayerTileIndex().row > spot.row);
+		}
+
+		[Fact]
+		public void StrongerMinersCrackATileThroughItsStatesInFewerStrikes()
+		{
+			EnterMeteor();
+			TileIndex index = new TileIndex(MineManager.Instance.respawnPoint.row + 20, 30);
+			int Strikes(int strength)
+			{
+				MineGenerator.Instance.mine_brushes[(int)TileType_ENUM.Ground2][0].Paint(Tiles, index);
+				int strikes = 0;
+				var states = new System.Collections.Generic.List<TileState_ENUM>();
+				while (Tiles.GetTile(index) != null && strikes < 50)
+				{
+					states.Add(TileFlags.GetTileState(Tiles.GetTile(index).UserFlags));
+					MineManager.Instance.MineTileAtIndex(index, false, false, strength, MineDirection.FROMABOVE);
+					strikes++;
+				}
+				Assert.Equal(TileState_ENUM.Crack3, states.Last());
+				return strikes;
+			}
+			int weak = Strikes(1), strong = Strikes(3);
+			Assert.Equal(4 * (TileFlags.GetStrikesToNextState(MineGenerator.Instance.mine_brushes[(int)TileType_ENUM.Ground2][0].userFlags) + 1), weak);
+			Assert.True(strong < weak);
+		}
+
+		[Fact]
+		public void AFullBackpackLeavesTheOreLying()
+		{
+			EnterMeteor();
+			for (int i = 0; i < Player.backpack.currBackpackSize; i++) Assert.True(Player.backpack.AddToBackpack(TileOre_ENUM.Iron, false, false));
+			Assert.False(Player.backpack.AddToBackpack(TileOre_ENUM.Iron, false, false));
+			MineManager.Instance.SpawnRandomOreObjects(Player.GetPlayerTileIndex());
+			Run("wait 1");
+			Assert.Equal(Player.backpack.currBackpackSize, Player.backpack.backpackList.Count);
+			Assert.NotEmpty(Object.FindObjectsOfType<Ore>());
+		}
+
+		[Fact]
+		public void TheMiningLaserShootsOneTileAndTheChargedShotSeveral()
+		{
+			EnterMeteor(",\"OwnMiningLaser\":1,\"OwnMiningLaserCharge\":1");
+			TileIndex spot = StandAt(Player.GetPlayerTileIndex().row, DiggableSpot().column);
+			Run("stick 0 -1", "wait 3", "stick 0 0", "stick 1 0", "wait 0.1", "stick 0 0", "wait 0.5");
+			TileIndex at = Player.GetPlayerTileIndex();
+			for (int column = at.column + 1; column <= at.column + 8; column++)
+				MineGenerator.Instance.mine_brushes[(int)TileType_ENUM.Ground0][0].Paint(Tiles, at.row, column);
+			Run("press MiningLaserButton", "release MiningLaserButton", "wait 1");
+			Assert.Null(Tiles.GetTile(at.row, at.column + 1));
+			Assert.NotNull(Tiles.GetTile(at.row, at.column + 2));
+
+			Run("press MiningLaserButton", "wait 1.5", "release MiningLaserButton", "wait 2");
+			Assert.Null(Tiles.GetTile(at.row, at.column + 2));
+			Assert.Null(Tiles.GetTile(at.row, at.column + 4));
+		}
+
+		[Fact]
+		public void TheMapButtonTogglesTheMapViewWhichStopsTheFogAndTheStore()
+		{
+			EnterMeteor();
+			Run("press MapButton", "release MapButton");
+			Assert.True(CameraFollow2D.Instance.mapMode);
+			TileIndex spot = StandAt(Player.GetPlayerTileIndex().row, DiggableSpot().column);
+			int fog = FogCount(), mined = Player.playerStats.totalTilesMined;
+			Run("stick 0 -1", "wait 3", "stick 0 0");
+			Assert.True(fog - FogCount() <= Player.playerStats.totalTilesMined - mined);
+			Run("press MapButton", "release MapButton");
+			Assert.False(CameraFollow2D.Instance.mapMode);
+		}
+
+		static int Items()
+		{
+			return System.Enum.GetValues(typeof(InventoryItem_Enum)).Cast<InventoryItem_Enum>().Where(i => i != InventoryItem_Enum._NUM_ITEMS).Sum(Player.inventory.GetItemCount);
+		}
+
+		static int FogCount()
+		{
+			TileSystem fog = TileSystemManager.Instance.FogOfWarTileSystem;
+			int count = 0;
+			for (int row = 0; row < fog.RowCount; row++)
+				for (int column = 0; column < fog.ColumnCount; column++)
+					if (fog.GetTile(row, column) != null) count++;
+			return count;
 		}
 	}
 }

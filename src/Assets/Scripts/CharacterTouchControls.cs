@@ -3,6 +3,7 @@ using UnityEngine;
 // Turns the HUD's joystick and buttons (jump, jetpack, mining laser) into the character controller's input.
 public class CharacterTouchControls : RaycastCharacterInput {
 
+	public float laserHoldToCharge = 0.3f;
 	public float laserFullChargeTime = 1f;
 
 	UIManager_HUD hud;
@@ -38,7 +39,7 @@ public class CharacterTouchControls : RaycastCharacterInput {
 		UpdateMiningLaser();
 	}
 
-	// The laser fires when its button is let go; held with the charge upgrade it charges first
+	// A tap fires a bullet; held with the charge upgrade the laser charges and fires a charged shot when let go
 	void UpdateMiningLaser()
 	{
 		PlayerManager pm = Singleton<PlayerManager>.Instance;
@@ -47,11 +48,15 @@ public class CharacterTouchControls : RaycastCharacterInput {
 		if (pressed && !laserButtonWasPressed)
 		{
 			AimMiningLaser(pm);
-			laserCharging = pm.ChargeBulletStart();
-			laserFullyCharged = false;
 			laserChargeStart = Time.time;
+			laserCharging = false;
+			laserFullyCharged = false;
 		}
-		else if (pressed && laserCharging && !laserFullyCharged && Time.time - laserChargeStart >= laserFullChargeTime)
+		else if (pressed && !laserCharging && Time.time - laserChargeStart >= laserHoldToCharge)
+		{
+			laserCharging = pm.ChargeBulletStart();
+		}
+		else if (pressed && laserCharging && !laserFullyCharged && Time.time - laserChargeStart >= laserHoldToCharge + laserFullChargeTime)
 		{
 			laserFullyCharged = true;
 			pm.ChargeBulletFullyCharged();
@@ -61,7 +66,7 @@ public class CharacterTouchControls : RaycastCharacterInput {
 			if (laserCharging)
 			{
 				pm.ChargeBulletStop();
-				pm.FireChargedBullet(Mathf.Min(1f, Mathf.Max(0.25f, (Time.time - laserChargeStart) / laserFullChargeTime)));
+				pm.FireChargedBullet(Mathf.Min(1f, (Time.time - laserChargeStart - laserHoldToCharge) / laserFullChargeTime));
 			}
 			else
 				pm.FireBullet();
