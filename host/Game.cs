@@ -100,13 +100,19 @@ namespace MarsMinerHost
 			string[] words = arg == null ? new string[0] : arg.Split(' ');
 			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName)
 				.OrderBy(m => m.GetParameters().Length == words.Length ? 0 : 1)
-				.FirstOrDefault(m => m.GetParameters().Length == words.Length || m.GetParameters().Length == 1 && words.Length > 1 && m.GetParameters()[0].ParameterType == typeof(string))
+				.FirstOrDefault(m => Takes(m.GetParameters(), words.Length) || m.GetParameters().Length == 1 && words.Length > 1 && m.GetParameters()[0].ParameterType == typeof(string))
 				?? throw new HostError(typeName + " has no public method " + methodName + " taking " + words.Length + " argument(s)");
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] args = parameters.Length == 1 && words.Length > 1 ? new object[] { arg }
-				: parameters.Select((p, i) => Convert(words[i], p.ParameterType)).ToArray();
+				: parameters.Select((p, i) => i < words.Length ? Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray();
 			try { method.Invoke(component, args); }
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
+		}
+
+		/// The parameters take that many arguments, the rest having defaults.
+		static bool Takes(ParameterInfo[] parameters, int count)
+		{
+			return parameters.Length >= count && parameters.Skip(count).All(p => p.HasDefaultValue);
 		}
 
 		static object Convert(string text, Type type)

@@ -208,7 +208,7 @@ namespace MarsMinerHost
 			var inventory = Obj("UIManager_Inventory").Add<UIManager_Inventory>();
 			inventory.inventoryBkg = (RectTransform)new GameObject("inventoryBkg", typeof(RectTransform)).transform;
 			inventory.inventoryBkg.SetParent(inventory.transform, false);
-			inventory.inventoryBkg.anchoredPosition = new Vector2(0, -200);
+			inventory.inventoryBkg.anchoredPosition = new Vector2(0, 200);
 			Filler.Under[inventory] = inventory.inventoryBkg.gameObject;
 			var ragdollLabel = Obj("UIRagdollDistLabelUpdate").Add<UIRagdollDistLabelUpdate>();
 			ragdollLabel.titleTextGO = Obj("titleTextGO", ragdollLabel.gameObject, false);
