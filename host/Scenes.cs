@@ -198,6 +198,7 @@ namespace MarsMinerHost
 			shop.IAP_Manager = shop.gameObject.Add<Purchaser>();
 			shop.shopWindow = Obj("shopWindow", shop.gameObject, false);
 			shop.shopButton = Obj("shopButton", shop.gameObject, false);
+			shop.creditShopWindow = Obj("creditShopWindow", shop.gameObject, false);
 			Filler.Under[shop] = Filler.Under[shop.IAP_Manager] = shop.shopWindow;
 			var pips = new Dictionary<string, int> { { "Backpack", (int)BackpackLevel_ENUM._MaxLevel }, { "Flashlight", (int)FlashlightLevel_ENUM._MaxLevel },
 				{ "O2Tank", (int)O2TankLevel_ENUM._MaxLevel }, { "FuelTank", (int)FuelTankLevel_ENUM._MaxLevel }, { "Strength", (int)StrengthLevel_ENUM._MaxLevel },
@@ -214,6 +215,10 @@ namespace MarsMinerHost
 			ragdollLabel.titleTextGO = Obj("titleTextGO", ragdollLabel.gameObject, false);
 			Filler.Under[ragdollLabel] = ragdollLabel.titleTextGO;
 
+			var stats = Obj("UIManager_Stats").Add<UIManager_Stats>();
+			stats.statsWindow = Obj("statsWindow", stats.gameObject, false);
+			Filler.Under[stats] = stats.statsWindow;
+
 			var popUp = Obj("UIManager_PopUp").Add<UIManager_PopUp>();
 			popUp.popUpText = Label("popUpText", popUp.popUpWindow = Obj("popUpWindow", popUp.gameObject, false));
 			popUp.infoPopUpText = Label("infoPopUpText", popUp.infoPopUpWindow = Obj("infoPopUpWindow", popUp.gameObject, false));
@@ -221,8 +226,8 @@ namespace MarsMinerHost
 			var camera = Obj("Main Camera").Add<CameraFollow2D>();
 			hud.MapButton = Obj("MapButton", hud.gameObject).Add<ETCButton>();
 			hud.MapButton.onDown += camera.ToggleMapMode;
-			var roots = new List<GameObject> { prefabs, hud.gameObject, player.gameObject, character, shop.gameObject, inventory.gameObject, ragdollLabel.gameObject, popUp.gameObject, camera.gameObject };
-			foreach (Type manager in new[] { typeof(UIManager_Stats), typeof(UIManager_Tutorial),
+			var roots = new List<GameObject> { prefabs, hud.gameObject, player.gameObject, character, shop.gameObject, inventory.gameObject, ragdollLabel.gameObject, stats.gameObject, popUp.gameObject, camera.gameObject };
+			foreach (Type manager in new[] { typeof(UIManager_Tutorial),
 				typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(UnityEngine.EventSystems.EventSystem) })
 				roots.Add(Obj(manager.Name).AddComponent(manager).gameObject);
 			return roots.ToArray();

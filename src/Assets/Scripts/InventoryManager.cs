@@ -435,9 +435,6 @@ public class PlayerInventory : MonoBehaviour {
 
 		if(invItem !=null && invItem.itemType != ItemType_Enum.OneTimeBuy && invItem.num > 0)
 		{
-			if(!Own(InventoryItem_Enum.InfiniteCredits))
-				this._cash += Mathf.FloorToInt(invItem.price * .5f);
-			
 			switch(item)
 			{
 			case InventoryItem_Enum.Saw:
@@ -457,6 +454,9 @@ public class PlayerInventory : MonoBehaviour {
 				break;
 				
 			}
+			if(retVal && !Own(InventoryItem_Enum.InfiniteCredits))
+				this._cash += Mathf.FloorToInt(invItem.price * .5f);
+			
 			if(playSound)
 				SoundManager.PlaySFX(SoundManager.LoadFromGroup ("StoreSell"));
 

@@ -260,7 +260,7 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 
 	public void ShowShopButton()
 	{
-		if (!Singleton<PlayerManager>.instance.playerDead && !Singleton<UIManager_HUD>.Instance.UIHidden)
+		if (!Singleton<PlayerManager>.Instance.playerDead && !Singleton<UIManager_HUD>.Instance.UIHidden)
 		{
 			shopButton.SetActive(true);
 		}
@@ -1001,7 +1001,7 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 	{
 		if (Singleton<PlayerManager>.Instance.inventory.Own(InventoryItem_Enum.MiningLaser))
 		{
-			Singleton<PlayerManager>.Instance.inventory.Buy(InventoryItem_Enum.MiningLaser);
+			Singleton<PlayerManager>.Instance.inventory.Buy(InventoryItem_Enum.MiningLaserCharge);
 
 			UpdateItemLabels();
 			UpdateMoneyLabels();
