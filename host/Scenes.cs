@@ -139,10 +139,14 @@ namespace MarsMinerHost
 				"SaveButton", "LaunchButton", "OpenButton", "rewardButton", "tapControlButton" })
 				typeof(UIManager_HUD).GetField(hidden).SetValue(hud, Obj(hidden, hud.gameObject, false));
 
-			var player = Obj("PlayerManager").Add<PlayerManager>();
-			foreach (Type part in new[] { typeof(PlayerInventory), typeof(PlayerUpgrades), typeof(PlayerBackpack), typeof(PlayerO2Tank), typeof(PlayerFuelTank),
+			// in Start the backpack empties itself before PlayerManager loads a saved game, and the tanks read
+			// their saved contents after it has loaded their upgrade levels
+			GameObject playerObject = Obj("PlayerManager");
+			playerObject.Add<PlayerBackpack>();
+			var player = playerObject.Add<PlayerManager>();
+			foreach (Type part in new[] { typeof(PlayerInventory), typeof(PlayerUpgrades), typeof(PlayerO2Tank), typeof(PlayerFuelTank),
 				typeof(PlayerFlashlight), typeof(PlayerPrecision), typeof(PlayerStrength), typeof(MoneyMulitplier), typeof(EnergyDrinkEffect) })
-				player.gameObject.AddComponent(part);
+				playerObject.AddComponent(part);
 			player.GetComponent<PlayerBackpack>().droppedBagPrefab = MineManager.Instance.droppedBagPrefab;
 			player.JumpButton = hud.JumpButton = Obj("JumpButton", hud.gameObject).Add<ETCButton>();
 			player.JetpackButton = hud.JetpackButton = Obj("JetpackButton", hud.gameObject).Add<ETCButton>();
