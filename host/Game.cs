@@ -1,5 +1,6 @@
 // One run of the game: starts the player at IntroScene and carries out the host's commands (README.md).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -19,13 +20,28 @@ namespace MarsMinerHost
 		{
 			this.output = output;
 			EngineHost.Reset();
+			RestoreStatics();
 			ScoreFlash.Messages.Clear();
+			SoundManager.Played.Clear();
 			ScreenPrinter.legendShown = false;
 			if (int.TryParse(Environment.GetEnvironmentVariable("MARSMINER_SEED"), out int seed))
 				UnityEngine.Random.InitState(seed);
 			EngineHost.SceneBuilder = Scenes.Build;
 			UnityEngine.SceneManagement.SceneManager.LoadScene("IntroScene");
 			EngineHost.Step();
+		}
+
+		static Dictionary<FieldInfo, object> firstStatics;
+
+		/// A new run of the app: the game's static fields get back the values they first had (a cached store
+		/// connection, the kept LevelManager, event handlers), when several games run in one process.
+		static void RestoreStatics()
+		{
+			IEnumerable<FieldInfo> fields = typeof(LevelManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly);
+			if (firstStatics == null) firstStatics = fields.ToDictionary(f => f, f => f.GetValue(null));
+			else foreach (var pair in firstStatics) pair.Key.SetValue(null, pair.Value);
 		}
 
 		/// Carries out one command line; false after quit.

@@ -18,7 +18,7 @@ namespace MarsMinerHost
 			var roots = new List<GameObject>();
 			switch (scene)
 			{
-				case "IntroScene": roots.Add(Obj("IntroCanvas").Add<UIIntroScene>().gameObject); break;
+				case "IntroScene": roots.Add(Obj("IntroCanvas").Add<UIIntroScene>().gameObject); roots.Add(Obj("Ads").Add<UnityAdsInitializer>().gameObject); break;
 				case "MenuScene": roots.AddRange(MenuScene()); break;
 				case "LevelSelectScene": roots.AddRange(LevelSelectScene()); break;
 				case "LoadingScene": roots.AddRange(LoadingScene()); break;
@@ -226,6 +226,7 @@ namespace MarsMinerHost
 			var popUp = Obj("UIManager_PopUp").Add<UIManager_PopUp>();
 			popUp.popUpText = Label("popUpText", popUp.popUpWindow = Obj("popUpWindow", popUp.gameObject, false));
 			popUp.infoPopUpText = Label("infoPopUpText", popUp.infoPopUpWindow = Obj("infoPopUpWindow", popUp.gameObject, false));
+			shop.IAP_Manager.UnlockPopUpPriceText = Label("UnlockPopUpPriceText", popUp.unlockPopUpWindow = Obj("unlockPopUpWindow", popUp.gameObject, false));
 
 			var camera = Obj("Main Camera").Add<CameraFollow2D>();
 			hud.MapButton = Obj("MapButton", hud.gameObject).Add<ETCButton>();

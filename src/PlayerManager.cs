@@ -261,7 +261,7 @@ public class PlayerManager : Singleton<PlayerManager> {
 			{
 				if (ES2.Load<bool>("global.dat?tag=OwnInfiniteCredits"))
 				{
-					this.inventory.Buy(InventoryItem_Enum.InfiniteFuel, false);
+					this.inventory.Buy(InventoryItem_Enum.InfiniteCredits, false);
 				}
 			}
 			if( ES2.Exists("global.dat?tag=OwnRobotSkin"))

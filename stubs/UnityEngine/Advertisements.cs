@@ -18,6 +18,8 @@ namespace UnityEngine.Advertisements
 
 		public static void Initialize(string gameId, bool testMode) { isInitialized = true; }
 
+		internal static void Reset() { isInitialized = false; }
+
 		public static bool IsReady(string placementId = null) { return isInitialized; }
 
 		public static void Show(string placementId = null, ShowOptions options = null)

@@ -56,8 +56,10 @@ public class DigController : MonoBehaviour {
 			return;
 		}
 
+		// a mine tile, or what stands in the bridge layer (the end-of-trial wall), is struck
 		TileData td = Singleton<TileSystemManager>.Instance.MineTileSystem.GetTile(target);
-		if (td == null || TileFlags.TileIsItem(td.UserFlags) || TileFlags.GetTileType(td.UserFlags) == TileType_ENUM.SkySurface) {
+		if (td == null ? Singleton<TileSystemManager>.Instance.BridgeTileSystem.GetTile(target) == null
+			: TileFlags.TileIsItem(td.UserFlags) || TileFlags.GetTileType(td.UserFlags) == TileType_ENUM.SkySurface) {
 			StopDigging(pm);
 			return;
 		}

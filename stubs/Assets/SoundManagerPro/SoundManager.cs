@@ -1,6 +1,6 @@
 // Stands in for SoundManager Pro (Antitech), the global class SoundManager. There is no sound here:
 // LoadFromGroup hands back a clip named after its group, PlaySFX a new AudioSource that is not playing,
-// and Mute keeps its flag. The enums SoundDuckingSetting and SoundPocketType are the project's own (src/).
+// and Mute keeps its flag. The groups played are kept in order (Played), for tests to hear. The enums SoundDuckingSetting and SoundPocketType are the project's own (src/).
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour
@@ -10,6 +10,9 @@ public class SoundManager : MonoBehaviour
 
     /// <summary>Whether sound effects are muted (last value given to Mute).</summary>
     public static bool IsMuted { get; private set; }
+
+    /// <summary>The groups of the clips played so far.</summary>
+    public static readonly System.Collections.Generic.List<string> Played = new System.Collections.Generic.List<string>();
 
     public static AudioClip LoadFromGroup(string group)
     {
@@ -23,6 +26,7 @@ public class SoundManager : MonoBehaviour
         SongCallBack runOnEndFunction = null, SoundDuckingSetting duckingSetting = SoundDuckingSetting.DoNotDuck,
         float duckVolume = 0f, float duckPitch = 1f)
     {
+        Played.Add(clip.name);
         return new AudioSource();
     }
 

@@ -88,6 +88,7 @@ namespace UnityEngine
 			suspended = 0;
 			SceneManagement.SceneManager.Clear();
 			Analytics.Analytics.SentEvents.Clear();
+			Advertisements.Advertisement.Reset();
 			Time.Reset();
 		}
 
