@@ -78,7 +78,11 @@ namespace MarsMinerHost
 			mine.artifactRadarParticlePrefab = Prefab("ArtifactRadarParticle", prefabHolder);
 			mine.artifactRadarParticleLoopPrefab = Prefab("ArtifactRadarParticleLoop", prefabHolder);
 			mine.buildSmokeParticlePrefab = Prefab("BuildSmokeParticle", prefabHolder);
-			mine.dynamitePrefab = Prefab("Dynamite", prefabHolder);
+			// The lit stick: it drops and rests on the tiles (a small solid box) until its fuse blows.
+			GameObject dynamite = mine.dynamitePrefab = Prefab("Dynamite", prefabHolder, "OtherPhysics");
+			dynamite.Add<Dynamite>();
+			dynamite.Add<Rigidbody>();
+			Box(dynamite, false, 0.3f);
 			mine.dynamiteRevealer = Prefab("DynamiteRevealer", prefabHolder);
 
 			var pbot = Prefab("ProspectorBot", prefabHolder).Add<ProspectorBot>();
@@ -108,6 +112,41 @@ namespace MarsMinerHost
 				else PickupBoxes(ore);
 				mine.ore_prefabs[(int)type] = ore;
 			}
+		}
+
+		/// The level's parts of the inventory: the HUD's pickers under its world canvas (buttons whose onClick
+		/// uses the saw, or places a bridge or an elevator, at that side of the miner), and the teleporter on the
+		/// surface with its node prefab and the HUD buttons that move the miner between them.
+		public static void InventoryParts(UIManager_HUD hud, PlayerInventory inventory, GameObject prefabs)
+		{
+			hud.WorldCanvas = Scenes.Obj("WorldCanvas", hud.gameObject);
+			var pickers = new Dictionary<string, UnityEngine.Events.UnityAction>
+			{
+				{ "sawLeftButton", inventory.UseSawLeft }, { "sawRightButton", inventory.UseSawRight }, { "sawUpButton", inventory.UseSawUp },
+				{ "sawDownButton", inventory.UseSawDown }, { "sawCenterButton", inventory.UseSawCenter },
+				{ "bridgeLeftButton", inventory.UseBridgeLeft }, { "bridgeCenterButton", inventory.UseBridgeCenter }, { "bridgeRightButton", inventory.UseBridgeRight },
+				{ "elevatorLeftButton", inventory.UseElevatorLeft }, { "elevatorRightButton", inventory.UseElevatorRight }, { "elevatorCenterButton", inventory.UseElevatorCenter },
+			};
+			foreach (var picker in pickers)
+			{
+				GameObject button = Scenes.Obj(picker.Key, hud.WorldCanvas, false);
+				button.Add<UnityEngine.UI.Button>().onClick.AddListener(picker.Value);
+				typeof(UIManager_HUD).GetField(picker.Key).SetValue(hud, button);
+			}
+
+			GameObject node = Prefab("TeleportNode", prefabs);
+			node.Add<TeleportNode>();
+			Box(node, true);
+			var surface = Scenes.Obj("surfaceTeleporter", inventory.gameObject, false).Add<TeleportSurface>();
+			surface.nodePrefab = node;
+			// It stands a tile above the ground (PlayerInventory.Start puts it on the respawn point's row): its
+			// trigger reaches down over the tile the miner stands on.
+			BoxCollider pad = Box(surface.gameObject, true);
+			pad.center = new Vector3(0, -0.5f, 0);
+			pad.size = new Vector3(1, 2, 1);
+			inventory.surfaceTeleporter = surface.gameObject;
+			hud.TeleportSurfaceButton.Add<UnityEngine.UI.Button>().onClick.AddListener(surface.TeleportToNode);
+			hud.TeleportNodeButton.Add<UnityEngine.UI.Button>().onClick.AddListener(surface.TeleportToSurface);
 		}
 
 		static GameObject MakeTilePrefab(string kind, GameObject holder)
@@ -150,7 +189,15 @@ namespace MarsMinerHost
 				case "Elevator":
 					tile.layer = LayerMask.NameToLayer("ElevatorRange");
 					Box(tile, true);
-					Scenes.Obj("Platform", tile).Add<ElevatorPlatformHolder>();
+					// The shaft's top tile fits the range to the shaft and shows the car (a thin floor, the kit's Platform).
+					var platform = Prefab("Platform", tile, "ElevatorRange").Add<ElevatorPlatformHolder>();
+					platform.range = Box(platform.gameObject, true);
+					platform.range.enabled = false;
+					platform.car = Scenes.Obj("Car", platform.gameObject, false);
+					platform.car.Add<Platform>();
+					BoxCollider floor = Box(platform.car, false);
+					floor.center = new Vector3(0, -0.05f, 0);
+					floor.size = new Vector3(1, 0.1f, 1);
 					break;
 				case "Respawn": tile.Add<RespawnBlock>(); Box(tile, true); break;
 				case "Store": tile.Add<StoreBlock>(); Box(tile, true); break;

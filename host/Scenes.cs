@@ -119,6 +119,7 @@ namespace MarsMinerHost
 			GameObject prefabs = Obj("Prefabs", null, false);
 			MineAssets.Populate(generator, mine, mine.tileMapSerializer.runtimeDb, prefabs);
 			generator.tutorialGUI = Obj("TutorialGUI", prefabs);
+			generator.tutorialLevelPrefabs = TutorialMine.Prefabs(prefabs);
 
 			var loading = Obj("LoadingCanvas").Add<LoadingSceneManager>();
 			loading.loadingText = Label("LoadingText", loading.gameObject);
@@ -171,9 +172,12 @@ namespace MarsMinerHost
 			animator.animator = model.Add<Animator>();
 			animator.root = Obj("Ragdoll", model);
 			animator.root.Add<Rigidbody>().isKinematic = true;
-			animator.root.Add<BoxCollider>().enabled = false;
+			var body = animator.root.Add<BoxCollider>();
+			body.center = new Vector3(0, 0.3f, 0);
+			body.size = new Vector3(0.5f, 0.5f, 0.5f);
+			body.enabled = false;
 			animator.root.layer = LayerMask.NameToLayer("OtherPhysics");
-			animator.root.Add<RagdollControl>();
+			animator.root.Add<RagdollControl>().forceMultiplier = 1000f;
 			player.parachuteGO = Obj("Parachute", model, false);
 			player.parachuteGO.Add<Animation>();
 			player.characterMesh = Obj("CharacterMesh", model).Add<SkinnedMeshRenderer>();
@@ -231,6 +235,7 @@ namespace MarsMinerHost
 			var camera = Obj("Main Camera").Add<CameraFollow2D>();
 			hud.MapButton = Obj("MapButton", hud.gameObject).Add<ETCButton>();
 			hud.MapButton.onDown += camera.ToggleMapMode;
+			MineAssets.InventoryParts(hud, player.GetComponent<PlayerInventory>(), prefabs);
 			var roots = new List<GameObject> { prefabs, hud.gameObject, player.gameObject, character, shop.gameObject, inventory.gameObject, ragdollLabel.gameObject, stats.gameObject, popUp.gameObject, camera.gameObject };
 			foreach (Type manager in new[] { typeof(UIManager_Tutorial),
 				typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(UnityEngine.EventSystems.EventSystem) })

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Rotorz.Tile;
 using UnityEngine;
@@ -6,40 +5,8 @@ using Xunit;
 
 namespace MarsMiner.Tests
 {
-	public class MinerTests : HostRun
+	public class MinerTests : MineRun
 	{
-		static PlayerManager Player { get { return PlayerManager.Instance; } }
-		static TileSystem Tiles { get { return TileSystemManager.Instance.MineTileSystem; } }
-
-		/// Slot 1 with these save tags (owned items and the like), in the Meteor mine, messages read.
-		void EnterMeteor(string tags = "")
-		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1.dat"), "{\"startMessage\":true" + tags + "}");
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5",
-				"tap UIManager_PopUp.HidePopUp", "wait 0.5");
-		}
-
-		/// Puts the miner (test setup) on the ground tile at that column of the surface row, a few tiles right of the pad.
-		TileIndex StandAt(int row, int column)
-		{
-			Player.characterGO.transform.position = Tiles.WorldPositionFromTileIndex(new TileIndex(row, column)) - new Vector3(0, 0.5f, 0);
-			Run("wait 0.3");
-			return Player.GetPlayerTileIndex();
-		}
-
-		/// The first surface column right of the start whose ground below can be mined.
-		TileIndex DiggableSpot()
-		{
-			TileIndex start = Player.GetPlayerTileIndex();
-			for (int column = start.column + 1; ; column++)
-			{
-				TileData below = Tiles.GetTile(start.row + 1, column), at = Tiles.GetTile(start.row, column);
-				if (below != null && TileFlags.TileCanBeMined(below.UserFlags) && (at == null || TileFlags.GetTileType(at.UserFlags) == TileType_ENUM.SkySurface))
-					return new TileIndex(start.row, column);
-			}
-		}
-
 		[Fact]
 		public void TheMinerWalksDigsDownAndCollectsOre()
 		{
