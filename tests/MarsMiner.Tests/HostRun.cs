@@ -29,6 +29,18 @@ namespace MarsMiner.Tests
 			return output.ToString();
 		}
 
+		/// Writes a save file (the test's own setup: a slot, owned items, the like).
+		protected void WriteSave(string file, string json)
+		{
+			Directory.CreateDirectory(SaveFolder);
+			File.WriteAllText(Path.Combine(SaveFolder, file), json);
+		}
+
+		protected string ReadSave(string file)
+		{
+			return File.ReadAllText(Path.Combine(SaveFolder, file));
+		}
+
 		/// The next Run starts the program again, on the same save folder.
 		protected void Restart() { game = null; }
 

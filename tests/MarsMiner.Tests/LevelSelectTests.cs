@@ -8,8 +8,7 @@ namespace MarsMiner.Tests
 		/// Slot 1 with the tutorial offered and the given levels cleared, at its level select.
 		string OpenSlot(string cleared)
 		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1.dat"), "{\"level\":0,\"levelSelect\":true,\"tutorialOffered\":true" + cleared + "}");
+			WriteSave("SG1.dat", "{\"level\":0,\"levelSelect\":true,\"tutorialOffered\":true" + cleared + "}");
 			return Screen("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1");
 		}
 
@@ -60,7 +59,7 @@ namespace MarsMiner.Tests
 			string no = Screen("tap UIManager_LevelSelect.OnClick_TutorialPopUp_NO");
 			Assert.DoesNotContain("TutorialPopUp", no);
 			Assert.Contains("LevelSelectCanvas/TutorialButton", no);
-			Assert.Contains("\"tutorialOffered\":true", File.ReadAllText(Path.Combine(SaveFolder, "SG1.dat")));
+			Assert.Contains("\"tutorialOffered\":true", ReadSave("SG1.dat"));
 			Assert.Contains("Moon/Menu", Screen("swipe -40 0"));
 		}
 
@@ -68,7 +67,7 @@ namespace MarsMiner.Tests
 		public void WithAllLevelsClearedAPlanetAsksNewOrContinue()
 		{
 			OpenSlot(",\"level0cleared\":true,\"level1cleared\":true,\"level2cleared\":true,\"level3cleared\":true,\"level4cleared\":true,\"level5cleared\":true");
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1L5.dat"), "{}");
+			WriteSave("SG1L5.dat", "{}");
 			Assert.Contains("LevelSelectCanvas/NewMinePopUp", Screen("tap UIManager_LevelSelect.OnClick_MarsButton"));
 			Assert.DoesNotContain("NewMinePopUp", Screen("tap UIManager_LevelSelect.OnClick_NewMinePopUp_Close"));
 
@@ -81,7 +80,7 @@ namespace MarsMiner.Tests
 		public void ContinueKeepsTheMineAndBackReturnsToTheMenu()
 		{
 			OpenSlot(",\"level0cleared\":true,\"level1cleared\":true,\"level2cleared\":true,\"level3cleared\":true,\"level4cleared\":true,\"level5cleared\":true");
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1L2.dat"), "{}");
+			WriteSave("SG1L2.dat", "{}");
 			Assert.Contains("scenes: MenuScene", Screen("tap UIManager_LevelSelect.OnClick_BackButton", "wait 0.1"));
 			Run("tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1", "tap UIManager_LevelSelect.OnClick_StarButton");
 			Assert.Contains("scenes: LoadingScene", Screen("tap UIManager_LevelSelect.OnClick_NewMinePopUp_Continue", "wait 0.1"));

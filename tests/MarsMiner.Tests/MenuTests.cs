@@ -7,12 +7,6 @@ namespace MarsMiner.Tests
 {
 	public class MenuTests : HostRun
 	{
-		void Save(string file, string json)
-		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, file), json);
-		}
-
 		[Fact]
 		public void IntroShowsTheMenuAfterThreeSecondsOrATap()
 		{
@@ -27,7 +21,7 @@ namespace MarsMiner.Tests
 		public void MenuRecordsTheFirstLaunch()
 		{
 			Run("wait 3.1");
-			Assert.Contains("\"LaunchedOnce\":true", File.ReadAllText(Path.Combine(SaveFolder, "global.dat")));
+			Assert.Contains("\"LaunchedOnce\":true", ReadSave("global.dat"));
 			Assert.Equal(true, Analytics.SentEvents.Single(e => e.name == "MainMenuSceneLoaded").data["firstTime"]);
 
 			Restart();
@@ -38,7 +32,7 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void SlotWindowLabelsSlotsFromTheSaveFilesAndCloses()
 		{
-			Save("SG2.dat", "{\"level\":1}");
+			WriteSave("SG2.dat", "{\"level\":1}");
 			string open = Screen("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGameButton");
 			Assert.Contains("Slot1Text: EMPTY", open);
 			Assert.Contains("Slot2Text: GAME 2", open);
@@ -54,8 +48,8 @@ namespace MarsMiner.Tests
 		{
 			Assert.Contains("scenes: LevelSelectScene", Screen("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 3", "wait 0.1"));
 
-			Save("SG1.dat", "{\"level\":2,\"levelSelect\":false}");
-			Save("SG2.dat", "{\"level\":2,\"levelSelect\":true}");
+			WriteSave("SG1.dat", "{\"level\":2,\"levelSelect\":false}");
+			WriteSave("SG2.dat", "{\"level\":2,\"levelSelect\":true}");
 			Assert.Contains("scenes: LevelSelectScene", Screen("tap UIManager_LevelSelect.OnClick_BackButton", "wait 0.1", "tap UIManager_MainMenu.OnClick_NewGame 2", "wait 0.1"));
 			Assert.Contains("scenes: LoadingScene", Screen("tap UIManager_LevelSelect.OnClick_BackButton", "wait 0.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1"));
 			Assert.Equal(Level_Enum.Star, LevelManager.Instance.currentLevel);
@@ -64,9 +58,9 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void HoldingASlotWarnsAndOkDeletesThatSlotEvenAfterTheRelease()
 		{
-			Save("SG1.dat", "{\"level\":0}");
-			Save("SG2.dat", "{\"level\":0}");
-			Save("SG2L3.dat", "{}");
+			WriteSave("SG1.dat", "{\"level\":0}");
+			WriteSave("SG2.dat", "{\"level\":0}");
+			WriteSave("SG2L3.dat", "{}");
 			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGameButton", "tap UIManager_MainMenu.OnButtonDown_Slot 2", "wait 1", "tap UIManager_MainMenu.OnButtonUp_Slot", "wait 3");
 			Assert.DoesNotContain("NewGameWarningWindow", Run("screen"));
 
@@ -104,7 +98,7 @@ namespace MarsMiner.Tests
 		public void MenuCharacterWearsTheSavedSkin()
 		{
 			Assert.Contains("skin: Default", Screen("wait 3.1"));
-			Save("global.dat", "{\"skin\":5}");
+			WriteSave("global.dat", "{\"skin\":5}");
 			Restart();
 			Assert.Contains("skin: Alien", Screen("wait 3.1"));
 		}

@@ -1,4 +1,3 @@
-using System.IO;
 using Rotorz.Tile;
 using UnityEngine;
 
@@ -10,12 +9,11 @@ namespace MarsMiner.Tests
 		protected static PlayerManager Player { get { return PlayerManager.Instance; } }
 		protected static TileSystem Tiles { get { return TileSystemManager.Instance.MineTileSystem; } }
 
-		/// Slot 1 with these save tags (owned items and the like), in the Meteor mine, messages read.
-		protected void EnterMeteor(string tags = "")
+		/// The slot with these save tags (owned items and the like), in the Meteor mine, messages read.
+		protected void EnterMeteor(string tags = "", int slot = 1)
 		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1.dat"), "{\"startMessage\":true" + tags + "}");
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5",
+			WriteSave("SG" + slot + ".dat", "{\"startMessage\":true,\"tutorialOffered\":true" + tags + "}");
+			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame " + slot, "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5",
 				"tap UIManager_PopUp.HidePopUp", "wait 0.5");
 		}
 

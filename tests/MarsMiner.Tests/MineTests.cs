@@ -117,8 +117,7 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void AMineFileWithoutTilesFallsBackToGeneration()
 		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1L1.dat"), "{\"playerLocation\":{\"x\":1,\"y\":2,\"z\":0}}");
+			WriteSave("SG1L1.dat", "{\"playerLocation\":{\"x\":1,\"y\":2,\"z\":0}}");
 			EnterMine(Level_Enum.Moon);
 			Assert.True(MineManager.Instance.MapLoaded);
 			Assert.True(Census(TileSystemManager.Instance.MineTileSystem).ContainsKey("Respawn"));

@@ -7,20 +7,10 @@ using Xunit;
 
 namespace MarsMiner.Tests
 {
-	public class PurchaseTests : HostRun
+	public class PurchaseTests : MineRun
 	{
-		static PlayerManager Player { get { return PlayerManager.Instance; } }
-		static TileSystem Tiles { get { return TileSystemManager.Instance.MineTileSystem; } }
 
-		void EnterMeteor(string tags = "", int slot = 1)
-		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG" + slot + ".dat"), "{\"startMessage\":true,\"tutorialOffered\":true" + tags + "}");
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame " + slot, "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5",
-				"tap UIManager_PopUp.HidePopUp", "wait 0.5");
-		}
-
-		string Global { get { return File.ReadAllText(Path.Combine(SaveFolder, "global.dat")); } }
+		string Global { get { return ReadSave("global.dat"); } }
 
 		[Fact]
 		public void TheStoreStartsWithTheLevelAndFillsThePriceLabels()
@@ -53,7 +43,7 @@ namespace MarsMiner.Tests
 			Assert.True(UnityPurchasing.ApproveForTest("CreditDoubler"));
 			Assert.True(UnityPurchasing.ApproveForTest("NinjaSkin"));
 			Assert.Equal(100 + 10000, Player.inventory.cash);
-			Assert.Contains("\"cash\":10100", File.ReadAllText(Path.Combine(SaveFolder, "SG1.dat")));
+			Assert.Contains("\"cash\":10100", ReadSave("SG1.dat"));
 			Assert.True(Player.inventory.Own(InventoryItem_Enum.CreditDoubler));
 			Assert.Equal(CharacterSkin_ENUM.Ninja, Player.GetCharacterSkin());
 			Assert.Contains("\"OwnCreditDoubler\":true", Global);
@@ -73,8 +63,7 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void AnOwnedInfiniteCreditsPerkComesBackAsInfiniteCredits()
 		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "global.dat"), "{\"OwnInfiniteCredits\":true}");
+			WriteSave("global.dat", "{\"OwnInfiniteCredits\":true}");
 			EnterMeteor();
 			Assert.True(Player.inventory.Own(InventoryItem_Enum.InfiniteCredits));
 			Assert.False(Player.inventory.Own(InventoryItem_Enum.InfiniteFuel));
@@ -131,12 +120,11 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void SixRewardsInTwelveHoursAreTheLimit()
 		{
-			Directory.CreateDirectory(SaveFolder);
 			long hourAgo = System.DateTime.Now.AddHours(-1).ToBinary();
-			File.WriteAllText(Path.Combine(SaveFolder, "global.dat"), "{\"RewardTime\":" + hourAgo + ",\"RewardCountTime\":" + hourAgo + ",\"RewardCount\":6}");
+			WriteSave("global.dat", "{\"RewardTime\":" + hourAgo + ",\"RewardCountTime\":" + hourAgo + ",\"RewardCount\":6}");
 			EnterMeteor();
 			Assert.False(UIManager_HUD.Instance.RewardAvailable());
-			File.WriteAllText(Path.Combine(SaveFolder, "global.dat"), "{\"RewardTime\":" + hourAgo + ",\"RewardCountTime\":" + hourAgo + ",\"RewardCount\":5}");
+			WriteSave("global.dat", "{\"RewardTime\":" + hourAgo + ",\"RewardCountTime\":" + hourAgo + ",\"RewardCount\":5}");
 			Assert.True(UIManager_HUD.Instance.RewardAvailable());
 		}
 

@@ -6,18 +6,8 @@ using Xunit;
 
 namespace MarsMiner.Tests
 {
-	public class SaveTests : HostRun
+	public class SaveTests : MineRun
 	{
-		static PlayerManager Player { get { return PlayerManager.Instance; } }
-
-		void EnterMeteor(string tags = "")
-		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1.dat"), "{\"startMessage\":true,\"tutorialOffered\":true" + tags + "}");
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5",
-				"tap UIManager_PopUp.HidePopUp", "wait 0.5");
-		}
-
 		[Fact]
 		public void ASavedGameContinuesInTheSameMineWhereTheMinerWas()
 		{
@@ -64,7 +54,7 @@ namespace MarsMiner.Tests
 			EnterMeteor();
 			string screen = Screen("tap UIManager_HUD.OnClick_LaunchButton", "wait 0.2");
 			Assert.Contains("scenes: LevelSelectScene", screen);
-			string slot = File.ReadAllText(Path.Combine(SaveFolder, "SG1.dat"));
+			string slot = ReadSave("SG1.dat");
 			Assert.Contains("\"levelSelect\":true", slot);
 			Assert.Contains("\"level\":0", slot);
 			Assert.True(File.Exists(Path.Combine(SaveFolder, "SG1L0.dat")));
@@ -79,7 +69,7 @@ namespace MarsMiner.Tests
 			Player.backpack.AddToBackpack(TileOre_ENUM.Artifact, true, false, last);
 			string screen = Run("screen");
 			Assert.Contains("popUpText: " + I2.Loc.ScriptLocalization.Get("Game/METEOR END MESSAGE"), screen);
-			Assert.Contains("\"level0cleared\":true", File.ReadAllText(Path.Combine(SaveFolder, "SG1.dat")));
+			Assert.Contains("\"level0cleared\":true", ReadSave("SG1.dat"));
 			Assert.True(LevelSelectCollider.IsLevelUnlocked(Level_Enum.Moon));
 
 			Run("tap UIManager_PopUp.HidePopUp", "tap UIManager_HUD.OnClick_LaunchButton", "wait 0.2", "swipe -40 0");

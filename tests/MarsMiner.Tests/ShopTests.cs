@@ -6,19 +6,8 @@ using Xunit;
 
 namespace MarsMiner.Tests
 {
-	public class ShopTests : HostRun
+	public class ShopTests : MineRun
 	{
-		static PlayerManager Player { get { return PlayerManager.Instance; } }
-		static TileSystem Tiles { get { return TileSystemManager.Instance.MineTileSystem; } }
-
-		void EnterMeteor(string tags = "")
-		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1.dat"), "{\"startMessage\":true" + tags + "}");
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5",
-				"tap UIManager_PopUp.HidePopUp", "wait 0.5");
-		}
-
 		/// Walks the miner along the surface to the first tile holding that station.
 		string WalkTo(TileItem_ENUM station)
 		{

@@ -5,11 +5,9 @@ using Xunit;
 
 namespace MarsMiner.Tests
 {
-	public class TutorialTests : HostRun
+	public class TutorialTests : MineRun
 	{
-		static PlayerManager Player { get { return PlayerManager.Instance; } }
-
-		string Global { get { return File.ReadAllText(Path.Combine(SaveFolder, "global.dat")); } }
+		string Global { get { return ReadSave("global.dat"); } }
 
 		[Fact]
 		public void TheTutorialOpensWithFullTanksAndItsControlsChoiceAndLaunchesBack()
@@ -36,7 +34,7 @@ namespace MarsMiner.Tests
 			Assert.Contains("tutGUICanvas", Screen("tap UIManager_Tutorial.ShowAllToolTips"));
 
 			Assert.Contains("scenes: LevelSelectScene", Screen("tap UIManager_HUD.OnClick_LaunchButton", "wait 0.2"));
-			Assert.Contains("\"tutorialCleared\":true", File.ReadAllText(Path.Combine(SaveFolder, "SG2.dat")));
+			Assert.Contains("\"tutorialCleared\":true", ReadSave("SG2.dat"));
 			Assert.DoesNotContain("SG2L", string.Join(",", Directory.GetFiles(SaveFolder)));
 		}
 
@@ -53,9 +51,8 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void OutsideTheTutorialItsManagerAndToolTipsGo()
 		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1.dat"), "{\"startMessage\":true,\"tutorialOffered\":true}");
-			string screen = Screen("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5");
+			EnterMeteor();
+			string screen = Run("screen");
 			Assert.Null(Object.FindObjectOfType<UIManager_Tutorial>());
 			Assert.DoesNotContain("tutWorldSpaceCanvas", screen);
 		}
@@ -63,9 +60,7 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void SwipesFlingTheDeadMinerAndTheFarthestFlingIsKept()
 		{
-			Directory.CreateDirectory(SaveFolder);
-			File.WriteAllText(Path.Combine(SaveFolder, "SG1.dat"), "{\"startMessage\":true,\"tutorialOffered\":true}");
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 1", "wait 0.1", "tap UIManager_LevelSelect.OnClick_MeteorButton", "wait 2.5", "tap UIManager_PopUp.HidePopUp");
+			EnterMeteor();
 			Rigidbody ragdoll = Player.characterModelGO.GetComponent<PlayerMecanimAnimator>().root.GetComponent<Rigidbody>();
 			Run("tap UIManager_Inventory.UseSuicide", "wait 0.3", "swipe 5000 3000");
 			Assert.True(ragdoll.velocity.magnitude > 10);
