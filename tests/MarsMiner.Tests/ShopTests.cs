@@ -130,6 +130,19 @@ namespace MarsMiner.Tests
 		}
 
 		[Fact]
+		public void InGameMessagesQueueAndHideTheControlsWhileTheyShow()
+		{
+			EnterMeteor();
+			string first = Screen("tap UIManager_PopUp.AddToMessageQueue one", "tap UIManager_PopUp.AddToMessageQueue two");
+			Assert.Contains("popUpText: one", first);
+			Assert.DoesNotContain("controls: ", first);
+			Assert.Contains("popUpText: two", Screen("tap UIManager_PopUp.HidePopUp"));
+			string done = Screen("tap UIManager_PopUp.HidePopUp");
+			Assert.DoesNotContain("popUpWindow", done);
+			Assert.Contains("controls: ", done);
+		}
+
+		[Fact]
 		public void InfoButtonsShowTheirTextInTheInfoPopUp()
 		{
 			EnterMeteor();
