@@ -20,7 +20,7 @@ public class CameraLevelSelect : MonoBehaviour {
 	}
 
 	void Start () {
-		MoveToLevel(0);
+		levels[currentLevel].HighlightLevel();
 	}
 
 	void On_SwipeEnd (Gesture gesture) {
