@@ -109,13 +109,15 @@ namespace MarsMinerHost
 			string typeName = typePart.Substring(slash + 1);
 			Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null && typeof(Component).IsAssignableFrom(t))
 				?? throw new HostError("no component type '" + typeName + "'");
+			MethodInfo[] methods = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName).ToArray();
+			if (methods.Length > 0 && !methods.Any(Tappable))
+				throw new HostError(typeName + "." + methodName + " is no button's handler: a tap reaches only what the game's buttons call");
 			Component component = Object.FindObjectsOfType(type).Cast<Component>()
 				.Where(c => !(c is Behaviour b) || b.isActiveAndEnabled)
 				.FirstOrDefault(c => objectPath == null || ScreenPrinter.PathOf(c.gameObject).EndsWith(objectPath))
 				?? throw new HostError("no active " + typeName + (objectPath == null ? "" : " on '" + objectPath + "'"));
 			string[] words = arg == null ? new string[0] : arg.Split(' ');
-			MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == methodName)
-				.OrderBy(m => m.GetParameters().Length == words.Length ? 0 : 1)
+			MethodInfo method = methods.OrderBy(m => m.GetParameters().Length == words.Length ? 0 : 1)
 				.FirstOrDefault(m => Takes(m.GetParameters(), words.Length) || m.GetParameters().Length == 1 && words.Length > 1 && m.GetParameters()[0].ParameterType == typeof(string))
 				?? throw new HostError(typeName + " has no public method " + methodName + " taking " + words.Length + " argument(s)");
 			ParameterInfo[] parameters = method.GetParameters();
@@ -123,6 +125,14 @@ namespace MarsMinerHost
 				: parameters.Select((p, i) => i < words.Length ? Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray();
 			try { method.Invoke(component, args); }
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
+		}
+
+		/// What a finger reaches, as the scene's wiring does: the public methods of the game's UI components
+		/// (their buttons' handlers) and the handlers that the scenes wire other buttons to.
+		static bool Tappable(MethodInfo method)
+		{
+			string owner = method.DeclaringType.Name;
+			return owner.StartsWith("UIManager_") || owner == nameof(UIIntroScene) || Scenes.Wired.Contains(owner + "." + method.Name);
 		}
 
 		/// The parameters take that many arguments, the rest having defaults.

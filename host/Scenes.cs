@@ -53,6 +53,9 @@ namespace MarsMinerHost
 			language.ItalianButton = Obj("ItalianFlag", flags);
 			language.SpanishButton = Obj("SpanishFlag", flags);
 			language.FrenchButton = Obj("FrenchFlag", flags);
+			// the menu's buttons, as I2's SetLanguage on each: the language is set, then the menu closes
+			foreach (string name in new[] { "English", "German", "Italian", "Spanish", "French" })
+				Obj(name, language.LanguageMenu).Add<Button>().onClick.AddListener(() => { I2.Loc.LocalizationManager.CurrentLanguage = name; language.HideLanguageMenu(); });
 
 			var skin = Obj("MenuCharacter").Add<MainMenuCharacterSkin>();
 			skin.characterSkins = Materials("");
@@ -126,6 +129,16 @@ namespace MarsMinerHost
 			return new[] { levelManager, tileSystems.gameObject, mine.gameObject, mine.tileMapSerializer.gameObject, generator.gameObject,
 				mine.tileMapSerializer.runtimeDb.gameObject, prefabs, loading.gameObject };
 		}
+
+		/// Handlers of other components that the level's buttons are wired to (MineAssets.InventoryParts, the shop's
+		/// restore button); a tap reaches these beside the UI managers' public methods.
+		public static readonly HashSet<string> Wired = new HashSet<string>
+		{
+			"PlayerInventory.UseSawLeft", "PlayerInventory.UseSawRight", "PlayerInventory.UseSawUp", "PlayerInventory.UseSawDown", "PlayerInventory.UseSawCenter",
+			"PlayerInventory.UseBridgeLeft", "PlayerInventory.UseBridgeCenter", "PlayerInventory.UseBridgeRight",
+			"PlayerInventory.UseElevatorLeft", "PlayerInventory.UseElevatorRight", "PlayerInventory.UseElevatorCenter",
+			"TeleportSurface.TeleportToNode", "TeleportSurface.TeleportToSurface", "Purchaser.RestorePurchases",
+		};
 
 		static GameObject[] LevelScene()
 		{
@@ -208,6 +221,7 @@ namespace MarsMinerHost
 			shop.shopButton = Obj("shopButton", shop.gameObject, false);
 			shop.creditShopWindow = Obj("creditShopWindow", shop.gameObject, false);
 			Filler.Under[shop] = Filler.Under[shop.IAP_Manager] = shop.shopWindow;
+			Obj("RestoreButton", shop.shopWindow).Add<Button>().onClick.AddListener(shop.IAP_Manager.RestorePurchases);
 			var pips = new Dictionary<string, int> { { "Backpack", (int)BackpackLevel_ENUM._MaxLevel }, { "Flashlight", (int)FlashlightLevel_ENUM._MaxLevel },
 				{ "O2Tank", (int)O2TankLevel_ENUM._MaxLevel }, { "FuelTank", (int)FuelTankLevel_ENUM._MaxLevel }, { "Strength", (int)StrengthLevel_ENUM._MaxLevel },
 				{ "Precision", (int)PrecisionLevel_ENUM._MaxLevel }, { "Jump", 1 }, { "Pickaxe", 1 }, { "MineLaser", 0 } };
@@ -299,10 +313,10 @@ namespace MarsMinerHost
 			Under.Clear();
 		}
 
-		/// Windows and popups start hidden.
+		/// Windows and popups (freeCreditsPopUpAd too) start hidden.
 		static bool StartsHidden(string name)
 		{
-			return name.EndsWith("Window") || name.EndsWith("PopUp") || name.EndsWith("Popup");
+			return name.EndsWith("Window") || name.Contains("PopUp") || name.Contains("Popup");
 		}
 
 		static IEnumerable<FieldInfo> Fields(Type type)

@@ -95,6 +95,16 @@ namespace MarsMiner.Tests
 		}
 
 		[Fact]
+		public void ChoosingALanguageShowsItsFlag()
+		{
+			string german = Screen("wait 3.1", "tap UIManager_Language.ShowLanguageMenu", "tap LanguageMenu/German");
+			Assert.Contains("GermanFlag", german);
+			Assert.DoesNotContain("EnglishFlag", german);
+			Assert.DoesNotContain("LanguageMenu,", german);
+			Assert.Contains("FrenchFlag", Screen("tap UIManager_Language.ShowLanguageMenu", "tap LanguageMenu/French"));
+		}
+
+		[Fact]
 		public void MenuCharacterWearsTheSavedSkin()
 		{
 			Assert.Contains("skin: Default", Screen("wait 3.1"));

@@ -104,7 +104,7 @@ namespace MarsMiner.Tests
 			EnterMine(Level_Enum.Star);
 			TileSystem mine = TileSystemManager.Instance.MineTileSystem;
 			mine.EraseTile(MineManager.Instance.respawnPoint.row + 8, MineManager.Instance.respawnPoint.column + 3);
-			Run("tap TileMapSerializer.SaveTileSystems 1 " + (int)Level_Enum.Star);
+			MineManager.Instance.tileMapSerializer.SaveTileSystems(1, (int)Level_Enum.Star);
 			string saved = AllTiles();
 
 			System.Environment.SetEnvironmentVariable("MARSMINER_SEED", "8");

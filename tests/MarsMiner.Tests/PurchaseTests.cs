@@ -91,6 +91,7 @@ namespace MarsMiner.Tests
 			Player.characterGO.transform.position = Tiles.WorldPositionFromTileIndex(new TileIndex(59, column)) - new Vector3(0, 0.5f, 0);
 			string popUp = Screen("wait 0.5", "stick 0 -1", "wait 6", "stick 0 0");
 			Assert.Contains("UIManager_PopUp/unlockPopUpWindow", popUp);
+			Assert.Contains("Unlock the full game for $0.99 and mine every planet.", popUp);
 			Assert.Equal(59, Player.GetPlayerTileIndex().row);
 
 			SoundManager.Played.Clear();
@@ -102,6 +103,17 @@ namespace MarsMiner.Tests
 			Assert.Null(TileSystemManager.Instance.BridgeTileSystem.GetTile(60, column));
 			Assert.Contains("\"unlocked\":true", Global);
 			Assert.DoesNotContain("unlockPopUpWindow", Run("screen"));
+		}
+
+		[Fact]
+		public void TapsReachOnlyWhatTheButtonsCallSoTheTrialWallAndTheShopHold()
+		{
+			EnterMeteor();
+			string output = Run("tap MineManager.UnlockMap", "tap PlayerInventory.AddItem JetPack", "tap TileMapSerializer.SaveTileSystems 1 0");
+			Assert.Equal(3, output.Split("is no button's handler").Length - 1);
+			Assert.NotNull(TileSystemManager.Instance.BridgeTileSystem.GetTile(60, Player.GetPlayerTileIndex().column));
+			Assert.False(Player.inventory.Own(InventoryItem_Enum.JetPack));
+			Assert.False(File.Exists(Path.Combine(SaveFolder, "SG1L0.dat")));
 		}
 
 		[Fact]
@@ -132,7 +144,8 @@ namespace MarsMiner.Tests
 		public void FreeCreditsComeOnceFromFacebookThenFromAnAdEveryFiveMinutes()
 		{
 			EnterMeteor();
-			Assert.Contains("freeCreditsPopUpFacebook", Screen("tap UIManager_Shop.ShowShopMenu", "tap UIManager_Shop.OnClick_FreeCredits"));
+			Assert.DoesNotContain("freeCreditsPopUp", Screen("tap UIManager_Shop.ShowShopMenu"));
+			Assert.Contains("freeCreditsPopUpFacebook", Screen("tap UIManager_Shop.OnClick_FreeCredits"));
 			Run("tap UIManager_Shop.OnClick_FreeCreditsFacebook_OK");
 			Assert.Equal(350, Player.inventory.cash);
 			Assert.Contains("freeCreditsPopUpAd", Screen("tap UIManager_Shop.OnClick_FreeCredits"));

@@ -479,7 +479,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
         AlienSkinPriceText.text = product.isoCurrencyCode + " " + product.localizedPriceString;
 		product = m_StoreController.products.WithID (kProductIDNonConsumable_Unlock).metadata;
         UnlockPriceText.text = product.isoCurrencyCode + " " + product.localizedPriceString;
-        UnlockPopUpPriceText.text = I2.Loc.ScriptLocalization.Get("Game/UNLOCK TEXT1") + " " + product.localizedPriceString + " " + I2.Loc.ScriptLocalization.Get("Game/UNLOCK TEXT1");
+        UnlockPopUpPriceText.text = I2.Loc.ScriptLocalization.Get("Game/UNLOCK TEXT1") + " " + product.localizedPriceString + " " + I2.Loc.ScriptLocalization.Get("Game/UNLOCK TEXT2");
 		product = m_StoreController.products.WithID (kProductIDNonConsumable_InfiniteCredits).metadata;
         InfiniteCreditsPriceText.text = product.isoCurrencyCode + " " + product.localizedPriceString;
     }

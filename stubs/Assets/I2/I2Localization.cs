@@ -45,10 +45,7 @@ namespace I2.Loc
 
     public static class LocalizationManager
     {
-        /// <summary>The game ships with its English terms only.</summary>
-        public static string CurrentLanguage
-        {
-            get { return "English"; }
-        }
+        /// <summary>The chosen language; the game ships with its English terms only, so texts stay English.</summary>
+        public static string CurrentLanguage { get; set; } = "English";
     }
 }
