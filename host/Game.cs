@@ -23,7 +23,7 @@ namespace MarsMinerHost
 			RestoreStatics();
 			ScoreFlash.Messages.Clear();
 			SoundManager.Played.Clear();
-			ScreenPrinter.legendShown = false;
+			ScreenPrinter.legendShown = touching = false;
 			if (int.TryParse(Environment.GetEnvironmentVariable("MARSMINER_SEED"), out int seed))
 				UnityEngine.Random.InitState(seed);
 			EngineHost.SceneBuilder = Scenes.Build;
@@ -65,6 +65,8 @@ namespace MarsMinerHost
 						(Object.FindObjectOfType<UIManager_HUD>() ?? throw new HostError("no HUD")).MovementJoystick.SetAxes(Number(words, 1), Number(words, 2));
 						EngineHost.Step();
 						break;
+					case "touch": Touch(new Vector2(Number(words, 1), Number(words, 2))); EngineHost.Step(); break;
+					case "untouch": Touch(null); EngineHost.Step(); break;
 					case "press": HudButton(words[1]).Press(); EngineHost.Step(); break;
 					case "release": HudButton(words[1]).Release(); EngineHost.Step(); break;
 					default: output.WriteLine("error: unknown command '" + words[0] + "'"); break;
@@ -73,6 +75,25 @@ namespace MarsMinerHost
 			catch (HostError e) { output.WriteLine("error: " + e.Message); }
 			catch (IndexOutOfRangeException) { output.WriteLine("error: '" + line.Trim() + "' is missing an argument"); }
 			return true;
+		}
+
+		static bool touching;
+
+		/// Presses the HUD's touch area (tap controls) at a screen point, or drags the finger there; null lets go.
+		static void Touch(Vector2? point)
+		{
+			UIManager_HUD hud = Object.FindObjectOfType<UIManager_HUD>();
+			if (hud == null || !hud.tapControlButton.activeInHierarchy)
+			{
+				touching = false;
+				throw new HostError("no touch area shown (tap controls)");
+			}
+			var trigger = hud.tapControlButton.GetComponent<UnityEngine.EventSystems.EventTrigger>();
+			var data = new UnityEngine.EventSystems.PointerEventData { position = point ?? Vector2.zero };
+			if (point == null) trigger.OnPointerUp(data);
+			else if (touching) trigger.OnDrag(data);
+			else trigger.OnPointerDown(data);
+			touching = point != null;
 		}
 
 		/// An ETCButton field of UIManager_HUD or PlayerManager.

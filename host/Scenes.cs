@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -175,7 +176,16 @@ namespace MarsMinerHost
 			character.layer = LayerMask.NameToLayer("Player");
 			character.Add<BoxCollider>().isTrigger = true;
 			character.Add<RaycastCharacterController>();
-			character.Add<CharacterTouchControls>();
+			var touch = character.Add<CharacterTouchControls>();
+			// the touch area's event trigger (tap controls): down and drag steer the miner, up stops him
+			var trigger = hud.tapControlButton.Add<EventTrigger>();
+			foreach (var (id, call) in new (EventTriggerType, UnityEngine.Events.UnityAction<BaseEventData>)[] {
+				(EventTriggerType.PointerDown, touch.PointerDown), (EventTriggerType.Drag, touch.Drag), (EventTriggerType.PointerUp, data => touch.PointerUp()) })
+			{
+				var entry = new EventTrigger.Entry { eventID = id };
+				entry.callback.AddListener(call);
+				trigger.triggers.Add(entry);
+			}
 			character.Add<SimpleHealth>();
 			character.Add<DigController>();
 			Obj("Jetpack", character).Add<ParticleSystem>().gameObject.Add<JetpackParticle>();
@@ -247,12 +257,13 @@ namespace MarsMinerHost
 			shop.IAP_Manager.UnlockPopUpPriceText = Label("UnlockPopUpPriceText", popUp.unlockPopUpWindow = Obj("unlockPopUpWindow", popUp.gameObject, false));
 
 			var camera = Obj("Main Camera").Add<CameraFollow2D>();
+			camera.target = character.transform;
 			hud.MapButton = Obj("MapButton", hud.gameObject).Add<ETCButton>();
 			hud.MapButton.onDown += camera.ToggleMapMode;
 			MineAssets.InventoryParts(hud, player.GetComponent<PlayerInventory>(), prefabs);
 			var roots = new List<GameObject> { prefabs, hud.gameObject, player.gameObject, character, shop.gameObject, inventory.gameObject, ragdollLabel.gameObject, stats.gameObject, popUp.gameObject, camera.gameObject };
 			foreach (Type manager in new[] { typeof(UIManager_Tutorial),
-				typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(UnityEngine.EventSystems.EventSystem) })
+				typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(EventSystem) })
 				roots.Add(Obj(manager.Name).AddComponent(manager).gameObject);
 			return roots.ToArray();
 		}

@@ -60,11 +60,15 @@ namespace MarsMinerHost
 			var loose = new Dictionary<(int, int), char>();
 			foreach (Ore ore in Object.FindObjectsOfType<Ore>()) loose[Index(tiles, ore.transform.position)] = '+';
 			foreach (DroppedBackpack bag in Object.FindObjectsOfType<DroppedBackpack>()) loose[Index(tiles, bag.transform.position)] = '&';
-			output.WriteLine("mine rows " + Math.Max(0, centre.row - 10) + ".." + Math.Min(tiles.RowCount - 1, centre.row + 10) + " around row " + centre.row + ", column " + centre.column + ":");
-			for (int row = Math.Max(0, centre.row - 10); row <= Math.Min(tiles.RowCount - 1, centre.row + 10); row++)
+			// the map view's camera, pulled back, shows the whole mine
+			bool map = CameraFollow2D.Instance != null && CameraFollow2D.Instance.mapMode;
+			int rows = map ? tiles.RowCount : 10, columns = map ? tiles.ColumnCount : 30;
+			if (map) output.WriteLine("map view: on");
+			output.WriteLine("mine rows " + Math.Max(0, centre.row - rows) + ".." + Math.Min(tiles.RowCount - 1, centre.row + rows) + " around row " + centre.row + ", column " + centre.column + ":");
+			for (int row = Math.Max(0, centre.row - rows); row <= Math.Min(tiles.RowCount - 1, centre.row + rows); row++)
 			{
 				var line = new StringBuilder();
-				for (int column = Math.Max(0, centre.column - 30); column <= Math.Min(tiles.ColumnCount - 1, centre.column + 30); column++)
+				for (int column = Math.Max(0, centre.column - columns); column <= Math.Min(tiles.ColumnCount - 1, centre.column + columns); column++)
 					line.Append(row == centre.row && column == centre.column && player != null ? '@' : loose.TryGetValue((row, column), out char thing) ? thing : TileChar(systems, row, column));
 				output.WriteLine(line.ToString());
 			}

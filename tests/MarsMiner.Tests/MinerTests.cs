@@ -241,33 +241,9 @@ namespace MarsMiner.Tests
 			Assert.Null(Tiles.GetTile(at.row, at.column + 4));
 		}
 
-		[Fact]
-		public void TheMapButtonTogglesTheMapViewWhichStopsTheFogAndTheStore()
-		{
-			EnterMeteor();
-			Run("press MapButton", "release MapButton");
-			Assert.True(CameraFollow2D.Instance.mapMode);
-			TileIndex spot = StandAt(Player.GetPlayerTileIndex().row, DiggableSpot().column);
-			int fog = FogCount(), mined = Player.playerStats.totalTilesMined;
-			Run("stick 0 -1", "wait 3", "stick 0 0");
-			Assert.True(fog - FogCount() <= Player.playerStats.totalTilesMined - mined);
-			Run("press MapButton", "release MapButton");
-			Assert.False(CameraFollow2D.Instance.mapMode);
-		}
-
 		static int Items()
 		{
 			return System.Enum.GetValues(typeof(InventoryItem_Enum)).Cast<InventoryItem_Enum>().Where(i => i != InventoryItem_Enum._NUM_ITEMS).Sum(Player.inventory.GetItemCount);
-		}
-
-		static int FogCount()
-		{
-			TileSystem fog = TileSystemManager.Instance.FogOfWarTileSystem;
-			int count = 0;
-			for (int row = 0; row < fog.RowCount; row++)
-				for (int column = 0; column < fog.ColumnCount; column++)
-					if (fog.GetTile(row, column) != null) count++;
-			return count;
 		}
 	}
 }

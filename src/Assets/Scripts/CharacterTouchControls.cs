@@ -1,6 +1,8 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 
-// Turns the HUD's joystick and buttons (jump, jetpack, mining laser) into the character controller's input.
+// Turns the HUD's joystick or touch area and its buttons (jump, jetpack, mining laser) into the character
+// controller's input.
 public class CharacterTouchControls : RaycastCharacterInput {
 
 	public float laserHoldToCharge = 0.3f;
@@ -13,9 +15,16 @@ public class CharacterTouchControls : RaycastCharacterInput {
 	bool laserFullyCharged;
 	float laserChargeStart;
 
-	void Start()
+	void Awake()
 	{
 		hud = Singleton<UIManager_HUD>.Instance;
+
+		// before any message hides the HUD's controls, they start as chosen in the tutorial (tap controls with auto-mine unless it was switched off),
+		// else on the joystick
+		if (ES2.Exists("global.dat?tag=tapControls") && ES2.Load<bool>("global.dat?tag=tapControls"))
+			hud.ShowTapControls(!ES2.Exists("global.dat?tag=tapControlsAutoMine") || ES2.Load<bool>("global.dat?tag=tapControlsAutoMine"), true);
+		else
+			hud.ShowJoystickControls(true);
 	}
 
 	void Update()
@@ -90,6 +99,23 @@ public class CharacterTouchControls : RaycastCharacterInput {
 			pm.EnableLeftMiningLaser();
 		else
 			pm.EnableRightMiningLaser();
+	}
+
+	// The touch area of the tap controls: while it is pressed the miner, at the screen's centre, moves toward
+	// the touched point, walking left or right or climbing up or down
+	public void PointerDown(BaseEventData data)
+	{
+		Drag(data);
+	}
+
+	public void Drag(BaseEventData data)
+	{
+		Vector2 toward = ((PointerEventData)data).position - new Vector2(Screen.width / 2f, Screen.height / 2f);
+		if (toward == Vector2.zero)
+			return;
+		bool across = Mathf.Abs(toward.x) >= Mathf.Abs(toward.y);
+		x = across ? Mathf.Sign(toward.x) : 0f;
+		y = across ? 0f : Mathf.Sign(toward.y);
 	}
 
 	public void PointerUp()

@@ -1,8 +1,9 @@
 using UnityEngine;
 using Rotorz.Tile;
 
-// Digs with the pickaxe while the miner pushes into a minable tile left, right or down, and spends air on
-// moving, jumping and digging and fuel on the jetpack.
+// Digs with the pickaxe while the miner pushes into a minable tile left, right, down or up (with tap controls
+// only with auto-mine), or while the HUD's Mine button is held, and spends air on moving, jumping and digging
+// and fuel on the jetpack. A strike needs footing: the miner stands or climbs.
 public class DigController : MonoBehaviour {
 
 	public float strikeInterval = 0.25f;
@@ -35,22 +36,34 @@ public class DigController : MonoBehaviour {
 		if (controller.State == CharacterState.JETPACK)
 			pm.fuelTank.DecrementFuelMove();
 
+		// the Mine button digs where he is pushed, or where he faces; a tap control's push digs with auto-mine only
+		UIManager_HUD hud = Singleton<UIManager_HUD>.Instance;
+		float x = input.x, y = input.y;
+		if (hud.MineButton.pressed && Mathf.Abs(x) <= 0.5f && Mathf.Abs(y) <= 0.5f)
+			x = controller.CurrentDirection;
+		else if (!hud.MineButton.pressed && hud.tapControls && !hud.tapAutoMine)
+			x = y = 0f;
+
 		TileIndex playerIndex = pm.GetPlayerTileIndex();
 		TileIndex target = playerIndex;
 		MineDirection direction;
 		CharacterMineState mineState;
-		if (input.x > 0.5f) {
+		if (x > 0.5f) {
 			target.column += 1;
 			direction = MineDirection.FROMLEFT;
 			mineState = controller.State == CharacterState.CLIMBING ? CharacterMineState.CLIMBMINERIGHT : CharacterMineState.MINEFORWARD;
-		} else if (input.x < -0.5f) {
+		} else if (x < -0.5f) {
 			target.column -= 1;
 			direction = MineDirection.FROMRIGHT;
 			mineState = controller.State == CharacterState.CLIMBING ? CharacterMineState.CLIMBMINELEFT : CharacterMineState.MINEFORWARD;
-		} else if (input.y < -0.5f && controller.State != CharacterState.CLIMBING) {
+		} else if (y < -0.5f && controller.State != CharacterState.CLIMBING) {
 			target.row += 1;
 			direction = MineDirection.FROMABOVE;
 			mineState = CharacterMineState.MINEDOWN;
+		} else if (y > 0.5f) {
+			target.row -= 1;
+			direction = MineDirection.FROMBELOW;
+			mineState = controller.State == CharacterState.CLIMBING ? CharacterMineState.CLIMBMINEUP : CharacterMineState.MINEUP;
 		} else {
 			StopDigging(pm);
 			return;
@@ -75,8 +88,13 @@ public class DigController : MonoBehaviour {
 		if (controller.MineState != mineState)
 			controller.ForceSetCharacterMineState(mineState);
 
-		if (Time.time >= nextStrikeTime) {
+		CharacterState state = controller.State;
+		bool footing = state == CharacterState.IDLE || state == CharacterState.WALKING || state == CharacterState.RUNNING || state == CharacterState.CLIMBING;
+		if (Time.time >= nextStrikeTime && footing) {
 			nextStrikeTime = Time.time + strikeInterval;
+			// centred on the column, he drops into the hole he digs below
+			if (direction == MineDirection.FROMABOVE)
+				transform.position = new Vector3(Singleton<TileSystemManager>.Instance.MineTileSystem.WorldPositionFromTileIndex(target).x, transform.position.y, transform.position.z);
 			pm.o2Tank.DecrementO2Mine();
 			bool canMineStoneFall = pm.inventory.Own(InventoryItem_Enum.StonePickaxe) || pm.inventory.Own(InventoryItem_Enum.ZirconiaPickaxe);
 			bool canMineStoneNoFall = pm.inventory.Own(InventoryItem_Enum.ZirconiaPickaxe);
