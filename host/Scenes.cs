@@ -262,8 +262,11 @@ namespace MarsMinerHost
 			hud.MapButton.onDown += camera.ToggleMapMode;
 			MineAssets.InventoryParts(hud, player.GetComponent<PlayerInventory>(), prefabs);
 			var roots = new List<GameObject> { prefabs, hud.gameObject, player.gameObject, character, shop.gameObject, inventory.gameObject, ragdollLabel.gameObject, stats.gameObject, popUp.gameObject, camera.gameObject };
-			foreach (Type manager in new[] { typeof(UIManager_Tutorial),
-				typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(EventSystem) })
+			var tutorial = Obj("UIManager_Tutorial").Add<UIManager_Tutorial>();
+			tutorial.tutWorldSpaceCanvas = Obj("tutWorldSpaceCanvas", tutorial.gameObject);
+			roots.Add(tutorial.gameObject);
+			if (LevelManager.Instance.tutorialLevel) roots.Add(TutorialMine.Zones(tutorial.tutWorldSpaceCanvas));
+			foreach (Type manager in new[] { typeof(UIDepthLabelUpdate), typeof(BatchManager), typeof(EventSystem) })
 				roots.Add(Obj(manager.Name).AddComponent(manager).gameObject);
 			return roots.ToArray();
 		}

@@ -1,6 +1,10 @@
 // The tutorial's five tile-system prefabs were engine assets (a hand-built map with its tooltip zones); the
 // host supplies a plain placeholder mine instead: walled and floored ground under a surface with the
-// respawn point, the store, the O2 and fuel stations and the rocket. The tooltip zones are not written.
+// respawn point, the store, the O2 and fuel stations and the rocket. Its tooltip zones (UIToolTip triggers,
+// their tips under the tutorial's tutWorldSpaceCanvas) are three: at the start, how to walk, with both tips
+// while the controls popup is open (showBothControlsStartup); over a dig spot right of the stations, how to
+// dig down, giving a ladder to climb out; further right, giving the jetpack, how to fly while it is on
+// (jetpackToggleSpecific).
 using Rotorz.Tile;
 using UnityEngine;
 
@@ -34,6 +38,31 @@ namespace MarsMinerHost
 				items[(int)station][0].Paint(system, Surface - 1, at);
 				at += 2;
 			}
+		}
+
+		/// The level's tooltip zones, over columns first..last of the row above the surface and the rows down to depth (up, when negative).
+		public static GameObject Zones(GameObject canvas)
+		{
+			GameObject zones = Scenes.Obj("TutorialZones");
+			void Zone(string name, int first, int last, int depth, string joystickTip, string tapTip, System.Action<UIToolTip> set)
+			{
+				var zone = Scenes.Obj(name, zones).AddComponent<UIToolTip>();
+				TileSystem mine = TileSystemManager.Instance.MineTileSystem;
+				Vector3 from = mine.WorldPositionFromTileIndex(new TileIndex(Surface - 1, first)), to = mine.WorldPositionFromTileIndex(new TileIndex(Surface - 1 + depth, last));
+				zone.transform.position = (from + to) / 2f;
+				var box = zone.gameObject.AddComponent<BoxCollider>();
+				box.isTrigger = true;
+				box.size = new Vector3(Mathf.Abs(to.x - from.x) + 1f, Mathf.Abs(to.y - from.y) + 1f, 1f);
+				zone.toolTip = Scenes.Label("Hint", Scenes.Obj(name + "Tip", canvas), joystickTip).transform.parent.gameObject;
+				zone.tapToolTip = Scenes.Label("Hint", Scenes.Obj(name + "TapTip", canvas), tapTip).transform.parent.gameObject;
+				set(zone);
+			}
+			Zone("StartZone", 3, 9, 0, "Push the joystick left or right to walk.", "Touch left or right of the miner to walk.", z => z.showBothControlsStartup = true);
+			Zone("DigZone", 13, 18, 6, "Push the joystick down to dig. Place a ladder from the inventory to climb out.",
+				"Touch below the miner to dig. Place a ladder from the inventory to climb out.", z => z.giveItem = InventoryItem_Enum.Ladder);
+			Zone("JetpackZone", 24, 30, -7, "The jetpack is on: you fly. Steer with the joystick, tap the jetpack button to land.",
+				"The jetpack is on: you fly. Touch left or right to steer, tap the jetpack button to land.", z => { z.giveItem = InventoryItem_Enum.JetPack; z.jetpackToggleSpecific = true; });
+			return zones;
 		}
 
 		/// The five prefabs under the holder (inactive, so they are assets), the mine system's with tiles.

@@ -49,6 +49,31 @@ namespace MarsMiner.Tests
 		}
 
 		[Fact]
+		public void TooltipZonesShowTheChosenControlsTipGiveTheirItemAndHideOnLeaving()
+		{
+			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 2", "wait 0.1", "tap UIManager_LevelSelect.OnClick_TutorialButton", "wait 2");
+			string both = Screen("wait 0.1");
+			Assert.Contains("StartZoneTip/Hint: Push the joystick", both);
+			Assert.Contains("StartZoneTapTip/Hint: Touch left or right", both);
+			int ladders = Player.inventory.GetItemCount(InventoryItem_Enum.Ladder);
+
+			Run("tap UIManager_Tutorial.ClickTapControls");
+			StandAt(MarsMinerHost.TutorialMine.Surface - 1, 15);
+			string dig = Run("screen");
+			Assert.Contains("DigZoneTapTip/Hint: Touch below the miner", dig);
+			Assert.DoesNotContain("DigZoneTip", dig);
+			Assert.DoesNotContain("StartZone", dig);
+			Assert.Equal(ladders + 1, Player.inventory.GetItemCount(InventoryItem_Enum.Ladder));
+
+			StandAt(MarsMinerHost.TutorialMine.Surface - 1, 27);
+			string jetpack = Run("screen");
+			Assert.DoesNotContain("DigZone", jetpack);
+			Assert.DoesNotContain("JetpackZone", jetpack);
+			Assert.True(Player.inventory.Own(InventoryItem_Enum.JetPack));
+			Assert.Contains("JetpackZoneTapTip/Hint: The jetpack is on", Screen("press JetpackButton", "release JetpackButton", "wait 0.2"));
+		}
+
+		[Fact]
 		public void OutsideTheTutorialItsManagerAndToolTipsGo()
 		{
 			EnterMeteor();
