@@ -54,8 +54,8 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void TapControlsWalkTowardTheTouchAndDigWithAutoMineOrTheMineButton()
 		{
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 2", "wait 0.1", "tap UIManager_LevelSelect.OnClick_TutorialButton", "wait 2",
-				"tap UIManager_Tutorial.ClickTapControls", "wait 0.5");
+			EnterTutorial();
+			Run("tap UIManager_Tutorial.ClickTapControls", "wait 0.5");
 			TileIndex start = Player.GetPlayerTileIndex();
 			Run("touch 1000 400", "wait 1", "touch 1100 300", "wait 1", "untouch", "wait 0.3");
 			TileIndex walked = Player.GetPlayerTileIndex();

@@ -17,6 +17,12 @@ namespace MarsMiner.Tests
 				"tap UIManager_PopUp.HidePopUp", "wait 0.5");
 		}
 
+		/// A new game in slot 2, into the tutorial from level select's offer.
+		protected void EnterTutorial()
+		{
+			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 2", "wait 0.1", "tap UIManager_LevelSelect.OnClick_TutorialButton", "wait 2");
+		}
+
 		/// Puts the miner (test setup) on the ground tile at that column of the surface row, a few tiles right of the pad.
 		protected TileIndex StandAt(int row, int column)
 		{

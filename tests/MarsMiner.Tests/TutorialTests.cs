@@ -41,7 +41,7 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void JoystickControlsAreRecordedToo()
 		{
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 2", "wait 0.1", "tap UIManager_LevelSelect.OnClick_TutorialButton", "wait 2");
+			EnterTutorial();
 			string joystick = Screen("tap UIManager_Tutorial.ClickJoystickControls");
 			Assert.Contains("MovementJoystick", joystick);
 			Assert.DoesNotContain("tapControlButton", joystick);
@@ -51,7 +51,7 @@ namespace MarsMiner.Tests
 		[Fact]
 		public void TooltipZonesShowTheChosenControlsTipGiveTheirItemAndHideOnLeaving()
 		{
-			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 2", "wait 0.1", "tap UIManager_LevelSelect.OnClick_TutorialButton", "wait 2");
+			EnterTutorial();
 			string both = Screen("wait 0.1");
 			Assert.Contains("StartZoneTip/Hint: Push the joystick", both);
 			Assert.Contains("StartZoneTapTip/Hint: Touch left or right", both);
