@@ -130,7 +130,7 @@ namespace MarsMinerHost
 			foreach (var picker in pickers)
 			{
 				GameObject button = Scenes.Obj(picker.Key, hud.WorldCanvas, false);
-				button.Add<UnityEngine.UI.Button>().onClick.AddListener(picker.Value);
+				Scenes.Wire(button, picker.Value);
 				typeof(UIManager_HUD).GetField(picker.Key).SetValue(hud, button);
 			}
 
@@ -145,8 +145,8 @@ namespace MarsMinerHost
 			pad.center = new Vector3(0, -0.5f, 0);
 			pad.size = new Vector3(1, 2, 1);
 			inventory.surfaceTeleporter = surface.gameObject;
-			hud.TeleportSurfaceButton.Add<UnityEngine.UI.Button>().onClick.AddListener(surface.TeleportToNode);
-			hud.TeleportNodeButton.Add<UnityEngine.UI.Button>().onClick.AddListener(surface.TeleportToSurface);
+			Scenes.Wire(hud.TeleportSurfaceButton, surface.TeleportToNode);
+			Scenes.Wire(hud.TeleportNodeButton, surface.TeleportToSurface);
 		}
 
 		static GameObject MakeTilePrefab(string kind, GameObject holder)

@@ -131,15 +131,16 @@ namespace MarsMinerHost
 				mine.tileMapSerializer.runtimeDb.gameObject, prefabs, loading.gameObject };
 		}
 
-		/// Handlers of other components that the level's buttons are wired to (MineAssets.InventoryParts, the shop's
+		/// The handlers that the scenes' buttons are wired to through Wire (MineAssets.InventoryParts, the shop's
 		/// restore button); a tap reaches these beside the UI managers' public methods.
-		public static readonly HashSet<string> Wired = new HashSet<string>
+		public static readonly HashSet<string> Wired = new HashSet<string>();
+
+		/// A Button on the object whose click calls the handler, which a tap may then call too.
+		internal static void Wire(GameObject go, UnityEngine.Events.UnityAction handler)
 		{
-			"PlayerInventory.UseSawLeft", "PlayerInventory.UseSawRight", "PlayerInventory.UseSawUp", "PlayerInventory.UseSawDown", "PlayerInventory.UseSawCenter",
-			"PlayerInventory.UseBridgeLeft", "PlayerInventory.UseBridgeCenter", "PlayerInventory.UseBridgeRight",
-			"PlayerInventory.UseElevatorLeft", "PlayerInventory.UseElevatorRight", "PlayerInventory.UseElevatorCenter",
-			"TeleportSurface.TeleportToNode", "TeleportSurface.TeleportToSurface", "Purchaser.RestorePurchases",
-		};
+			go.Add<Button>().onClick.AddListener(handler);
+			Wired.Add(handler.Method.DeclaringType.Name + "." + handler.Method.Name);
+		}
 
 		static GameObject[] LevelScene()
 		{
@@ -231,7 +232,7 @@ namespace MarsMinerHost
 			shop.shopButton = Obj("shopButton", shop.gameObject, false);
 			shop.creditShopWindow = Obj("creditShopWindow", shop.gameObject, false);
 			Filler.Under[shop] = Filler.Under[shop.IAP_Manager] = shop.shopWindow;
-			Obj("RestoreButton", shop.shopWindow).Add<Button>().onClick.AddListener(shop.IAP_Manager.RestorePurchases);
+			Wire(Obj("RestoreButton", shop.shopWindow), shop.IAP_Manager.RestorePurchases);
 			var pips = new Dictionary<string, int> { { "Backpack", (int)BackpackLevel_ENUM._MaxLevel }, { "Flashlight", (int)FlashlightLevel_ENUM._MaxLevel },
 				{ "O2Tank", (int)O2TankLevel_ENUM._MaxLevel }, { "FuelTank", (int)FuelTankLevel_ENUM._MaxLevel }, { "Strength", (int)StrengthLevel_ENUM._MaxLevel },
 				{ "Precision", (int)PrecisionLevel_ENUM._MaxLevel }, { "Jump", 1 }, { "Pickaxe", 1 }, { "MineLaser", 0 } };

@@ -44,6 +44,12 @@ namespace MarsMinerHost
 		public static GameObject Zones(GameObject canvas)
 		{
 			GameObject zones = Scenes.Obj("TutorialZones");
+			GameObject Tip(string name, string hint)
+			{
+				GameObject tip = Scenes.Obj(name, canvas);
+				Scenes.Label("Hint", tip, hint);
+				return tip;
+			}
 			void Zone(string name, int first, int last, int depth, string joystickTip, string tapTip, System.Action<UIToolTip> set)
 			{
 				var zone = Scenes.Obj(name, zones).AddComponent<UIToolTip>();
@@ -53,8 +59,8 @@ namespace MarsMinerHost
 				var box = zone.gameObject.AddComponent<BoxCollider>();
 				box.isTrigger = true;
 				box.size = new Vector3(Mathf.Abs(to.x - from.x) + 1f, Mathf.Abs(to.y - from.y) + 1f, 1f);
-				zone.toolTip = Scenes.Label("Hint", Scenes.Obj(name + "Tip", canvas), joystickTip).transform.parent.gameObject;
-				zone.tapToolTip = Scenes.Label("Hint", Scenes.Obj(name + "TapTip", canvas), tapTip).transform.parent.gameObject;
+				zone.toolTip = Tip(name + "Tip", joystickTip);
+				zone.tapToolTip = Tip(name + "TapTip", tapTip);
 				set(zone);
 			}
 			Zone("StartZone", 3, 9, 0, "Push the joystick left or right to walk.", "Touch left or right of the miner to walk.", z => z.showBothControlsStartup = true);

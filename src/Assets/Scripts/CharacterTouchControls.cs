@@ -19,8 +19,8 @@ public class CharacterTouchControls : RaycastCharacterInput {
 	{
 		hud = Singleton<UIManager_HUD>.Instance;
 
-		// before any message hides the HUD's controls, they start as chosen in the tutorial (tap controls with auto-mine unless it was switched off),
-		// else on the joystick
+		// before any message hides the HUD's controls, they start as chosen in the tutorial (tap controls with
+		// auto-mine unless it was switched off), else on the joystick
 		if (ES2.Exists("global.dat?tag=tapControls") && ES2.Load<bool>("global.dat?tag=tapControls"))
 			hud.ShowTapControls(!ES2.Exists("global.dat?tag=tapControlsAutoMine") || ES2.Load<bool>("global.dat?tag=tapControlsAutoMine"), true);
 		else
