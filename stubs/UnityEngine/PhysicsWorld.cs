@@ -243,8 +243,12 @@ namespace UnityEngine
 				if (e.stamp != stamp && Live(e)) { e.stamp = stamp; found.Add(e); }
 		}
 
+		/// The default physic material's friction: a body resting on a floor loses sliding speed.
+		const float Friction = 0.6f;
+
 		/// Gravity, then the move by velocity, x then y then z; a body with a solid box of its own stops at the
-		/// solid boxes of other objects that it did not already overlap, and loses that part of its velocity.
+		/// solid boxes of other objects that it did not already overlap, and loses that part of its velocity;
+		/// stopped on a floor, it loses some of its sliding speed to friction.
 		static void Move(Rigidbody rb, float dt, HashSet<(int, int)> touched)
 		{
 			if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy) return;
@@ -275,6 +279,11 @@ namespace UnityEngine
 				back = step > 0 ? Math.Max(back, -step) : Math.Min(back, -step);
 				t.position = With(pos, axis, Get(pos, axis) + step + back);
 				v = With(v, axis, 0f);
+				if (axis == 1 && step < 0)
+				{
+					float slow = Friction * -Physics.gravity.y * dt;
+					v = new Vector3(Math.Sign(v.x) * Math.Max(0f, Math.Abs(v.x) - slow), v.y, Math.Sign(v.z) * Math.Max(0f, Math.Abs(v.z) - slow));
+				}
 				foreach (Entry e in hits)
 					if (touched.Add((rb.GetInstanceID(), e.box.GetInstanceID())) && !contacts.Contains((rb.GetInstanceID(), e.box.GetInstanceID())))
 						Collide(rb, own, e, impact);
