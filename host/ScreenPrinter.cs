@@ -25,6 +25,7 @@ namespace MarsMinerHost
 		public static void Print(TextWriter output)
 		{
 			output.WriteLine("--- screen at " + Time.time.ToString("0.00") + " s ---");
+			inventory = Object.FindObjectOfType<UIManager_Inventory>();
 			output.WriteLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
 			output.WriteLine("shown: " + string.Join(", ", ShownObjects().Select(PathOf)));
 			foreach (Text text in Object.FindObjectsOfType<Text>())
@@ -74,11 +75,14 @@ namespace MarsMinerHost
 			}
 		}
 
-		/// Not slid off the screen: a panel moved below it (RectTransform y &lt; 0) hides what it holds.
+		static UIManager_Inventory inventory;
+
+		/// Not slid off the screen: the inventory panel, on the screen's bottom edge, hides what it holds when the
+		/// inventory moves it below that edge (y &lt; 0).
 		static bool OnScreen(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
-				if (t is RectTransform panel && panel.anchoredPosition.y < 0) return false;
+				if (inventory != null && t == inventory.inventoryBkg && inventory.inventoryBkg.anchoredPosition.y < 0) return false;
 			return true;
 		}
 

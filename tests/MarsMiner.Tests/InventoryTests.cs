@@ -28,6 +28,12 @@ namespace MarsMiner.Tests
 			Assert.Contains("inventoryBkg/dynamiteCountText: 2", Screen());
 			Assert.DoesNotContain("dynamiteCountText", Screen("tap UIManager_Inventory.ShowHideInventory"));
 			Assert.Contains("inventoryBkg/ladderCountText: 10", Screen("tap UIManager_Inventory.ShowHideInventory"));
+			// only the slid panel hides what it holds: a label set down from its parent's top edge shows
+			var label = new GameObject("topLabel", typeof(RectTransform));
+			label.transform.SetParent(UIManager_HUD.Instance.transform, false);
+			((RectTransform)label.transform).anchoredPosition = new Vector2(0, -40);
+			label.AddComponent<UnityEngine.UI.Text>().text = "top";
+			Assert.Contains("HUD/topLabel: top", Screen());
 		}
 
 		[Fact]
