@@ -780,7 +780,7 @@ public class PlayerManager : Singleton<PlayerManager> {
 	{
 		parachuteAnim.CrossFade("Close");
 		yield return new WaitForSeconds(parachuteAnim["Close"].length/parachuteAnim["Close"].speed);
-		parachuteGO.SetActive(false);
+		parachuteGO.SetActive(parachuteOpen);
 	}
 
 	IEnumerator DoParachuteStartAnimation()

@@ -197,6 +197,8 @@ public class MineManager : Singleton<MineManager>
 
 					ES2.Save (v3, levelLock + ".dat?tag=droppedBackpackLocation" + i);
 					ES2.Save (droppedBackpackLocationList [i].GetComponent<DroppedBackpack> ().backpackList, levelLock + ".dat?tag=droppedBackpackList" + i);
+				} else {
+					ES2.Delete (levelLock + ".dat?tag=droppedBackpackLocation" + i);
 				}
 			}
 			ES2.Save (droppedBackpackLocationList.Count, levelLock + ".dat?tag=droppedBackpackListCount");
@@ -1254,14 +1256,14 @@ public class MineManager : Singleton<MineManager>
 	/// <param name="elevatorLength">Elevator length.</param>
 	public bool PlaceElevatorAtIndex (TileIndex index, int elevatorLength)
 	{
-		bool didPlace = true;
+		bool didPlace = CanPlaceElevatorAtIndex(index);
 		TileData td = TileSystemManager.Instance.MineTileSystem.GetTile (index);
 		TileData tdBridge = TileSystemManager.Instance.BridgeTileSystem.GetTile (index);
 		TileData tdBelow = TileSystemManager.Instance.MineTileSystem.GetTile (index.row + 1, index.column);
 
 		bool tdIsElevator = td != null && TileFlags.GetTileItemType (td.UserFlags) == TileItem_ENUM.Elevator;
 		bool tdBelowIsElevator = tdBelow != null && TileFlags.GetTileItemType (tdBelow.UserFlags) == TileItem_ENUM.Elevator;
-		if(CanPlaceElevatorAtIndex(index)){
+		if(didPlace){
 			if (tdIsElevator && !tdBelowIsElevator) {
 				elevatorLength++;
 			}

@@ -139,6 +139,12 @@ namespace MarsMiner.Tests
 			Run("tap UIManager_Inventory.UseSuicide", "wait 0.5");
 			Assert.True(Player.playerDead);
 			Assert.True(Player.characterModelGO.GetComponent<PlayerMecanimAnimator>().ragdollEnabled);
+			// a swipe flings the body the way it went
+			Rigidbody body = Player.characterModelGO.GetComponent<PlayerMecanimAnimator>().root.GetComponent<Rigidbody>();
+			Vector3 before = body.velocity;
+			Run("swipe 100 100");
+			Vector3 push = body.velocity - before;
+			Assert.Equal(push.x, push.y, 0.3);
 			Assert.Empty(Player.backpack.backpackList);
 			GameObject bag = Assert.Single(MineManager.Instance.droppedBackpackLocationList);
 

@@ -67,6 +67,10 @@ namespace MarsMiner.Tests
 			EnterMeteor();
 			Assert.True(Player.inventory.Own(InventoryItem_Enum.InfiniteCredits));
 			Assert.False(Player.inventory.Own(InventoryItem_Enum.InfiniteFuel));
+			int strength = Player.strength.currStrength;
+			Run("tap UIManager_Shop.ShowShopMenu", "tap UIManager_Shop.ClickUpgradeTab", "tap UIManager_Shop.BuyUpgradeStrength");
+			Assert.True(Player.strength.currStrength > strength);
+			Assert.Equal(100, Player.inventory.cash);
 		}
 
 		[Fact]

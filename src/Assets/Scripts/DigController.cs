@@ -80,11 +80,12 @@ public class DigController : MonoBehaviour {
 		if (!digging) {
 			digging = true;
 			nextStrikeTime = Time.time;
-			if (target.column < playerIndex.column)
-				pm.EnableLeftPickaxe();
-			else
-				pm.EnableRightPickaxe();
 		}
+		// the pickaxe in the hand on the side he digs, also when the push turns straight round
+		if (target.column < playerIndex.column)
+			pm.EnableLeftPickaxe();
+		else
+			pm.EnableRightPickaxe();
 		if (controller.MineState != mineState)
 			controller.ForceSetCharacterMineState(mineState);
 

@@ -278,9 +278,10 @@ public class PlayerInventory : MonoBehaviour {
 
 		public bool RemoveCredits(int amount)
 		{
-		if(this._cash >= amount && !Own(InventoryItem_Enum.InfiniteCredits))
+		if(this._cash >= amount || Own(InventoryItem_Enum.InfiniteCredits))
 		{
-			this._cash -= amount;
+			if(!Own(InventoryItem_Enum.InfiniteCredits))
+				this._cash -= amount;
 			return true;
 		}
 		return false;

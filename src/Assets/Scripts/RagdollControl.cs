@@ -37,7 +37,7 @@ public class RagdollControl : MonoBehaviour {
 	void EasyTouch_On_SwipeEnd (Gesture gesture) {
 		if(Singleton<PlayerManager>.Instance.playerDead && swipeCount < swipeCountLimit){
 			Debug.Log("Swipe End: "+gesture.swipeVector);
-			GetComponent<Rigidbody>().AddForce(gesture.swipeVector.x/Screen.height*forceMultiplier, gesture.swipeVector.y/Screen.width*forceMultiplier,0);
+			GetComponent<Rigidbody>().AddForce(gesture.swipeVector.x/Screen.height*forceMultiplier, gesture.swipeVector.y/Screen.height*forceMultiplier,0);
 			swipeCount++;
 		}
 	}

@@ -260,12 +260,11 @@ public class TileMapSerializer: MonoBehaviour
 			
 					if(tileData.brush == null){
 						Debug.LogError("Unable to locate brush with GUID: " + guid);
-						continue;
+					}else{
+						tileData.variationIndex = TileDataList[i].mineVariation;
+						tileData.Rotation = tileData.PaintedRotation = TileDataList[i].mineRotation;
+						mineSystem.SetTileFrom(TileDataList[i].row, TileDataList[i].col, tileData);
 					}
-			
-					tileData.variationIndex = TileDataList[i].mineVariation;
-					tileData.Rotation = tileData.PaintedRotation = TileDataList[i].mineRotation;
-					mineSystem.SetTileFrom(TileDataList[i].row, TileDataList[i].col, tileData);
 				}
 				if(TileDataList[i].bkgBrushExists == true){
 					int index = TileDataList[i].bkgBrush;
@@ -274,12 +273,11 @@ public class TileMapSerializer: MonoBehaviour
 			
 					if(tileData.brush == null){
 						Debug.LogError("Unable to locate brush with GUID: " + guid);
-						continue;
+					}else{
+						tileData.variationIndex = TileDataList[i].bkgVariation;
+						tileData.Rotation = tileData.PaintedRotation = TileDataList[i].bkgRotation;
+						bkgSystem.SetTileFrom(TileDataList[i].row, TileDataList[i].col, tileData);
 					}
-			
-					tileData.variationIndex = TileDataList[i].bkgVariation;
-					tileData.Rotation = tileData.PaintedRotation = TileDataList[i].bkgRotation;
-					bkgSystem.SetTileFrom(TileDataList[i].row, TileDataList[i].col, tileData);
 				}	
 				if(TileDataList[i].bridgeBrushExists == true){
 					int index = TileDataList[i].bridgeBrush;
@@ -288,12 +286,11 @@ public class TileMapSerializer: MonoBehaviour
 			
 					if(tileData.brush == null){
 						Debug.LogError("Unable to locate brush with GUID: " + guid);
-						continue;
+					}else{
+						tileData.variationIndex = TileDataList[i].bridgeVariation;
+						tileData.Rotation = tileData.PaintedRotation = TileDataList[i].bridgeRotation;
+						bridgeSystem.SetTileFrom(TileDataList[i].row, TileDataList[i].col, tileData);
 					}
-			
-					tileData.variationIndex = TileDataList[i].bridgeVariation;
-					tileData.Rotation = tileData.PaintedRotation = TileDataList[i].bridgeRotation;
-					bridgeSystem.SetTileFrom(TileDataList[i].row, TileDataList[i].col, tileData);
 				}
 				if(TileDataList[i].supportBrushExists == true){
 					int index = TileDataList[i].supportBrush;

@@ -13,7 +13,7 @@ public class LimitVelocity : MonoBehaviour
 			Vector3 v=GetComponent<Rigidbody>().velocity;
 			Debug.Log(v.sqrMagnitude);
 
-			if (GetComponent<Rigidbody>().velocity.sqrMagnitude > maxVelocity)
+			if (GetComponent<Rigidbody>().velocity.sqrMagnitude > maxVelocity * maxVelocity)
 			{
 				GetComponent<Rigidbody>().velocity *= 0.9f;
 			}

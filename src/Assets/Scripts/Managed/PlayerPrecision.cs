@@ -59,7 +59,7 @@ public class PlayerPrecision : MonoBehaviour
 
     public bool RollPrecisionDice()
     {
-        int diceRoll = UnityEngine.Random.Range(1,10);
+        int diceRoll = UnityEngine.Random.Range(1,11);
         if(diceRoll <= (int)currPrecisionLevel)
         {
             return true;

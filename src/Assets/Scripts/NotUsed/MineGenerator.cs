@@ -106,7 +106,7 @@ public class MineGenerator : Singleton<MineGenerator> {
 
 	private int getBits(uint src, int startBit, uint size) {
 		uint mask = 0u;
-		for (int bit = startBit; bit <= startBit + size; bit++) {
+		for (int bit = startBit; bit < startBit + size; bit++) {
 			mask |= 1u << bit;
 		}
 		return (int)((src & mask) >> startBit);
@@ -1306,7 +1306,7 @@ public class MineGenerator : Singleton<MineGenerator> {
 					} else {
 						mine_brushes[(int)TileType_ENUM.Boundary][0].Paint(mineTileSystem, row, column);
 					}
-				} else if (row >= size_y - boundaryWidth_top) {
+				} else if (row >= size_y - boundaryWidth_btm) {
 					mine_brushes[(int)TileType_ENUM.Boundary][1].Paint(mineTileSystem, row, column);
 					background_brushes[0][0].Paint(bkgTileSystem, row, column);
 					fow_brush.Paint(fowTileSystem, row, column);

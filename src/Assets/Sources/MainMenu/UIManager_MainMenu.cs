@@ -68,7 +68,7 @@ public class UIManager_MainMenu : MonoBehaviour {
 			{
 				if (i == 0)
 				{
-					if (ES2.Exists(p + filenames[0]) && ES2.Exists(filenames[0]))
+					if (ES2.Exists(p + filenames[0]))
 					{
 						ES2.Delete(filenames[0]);
 

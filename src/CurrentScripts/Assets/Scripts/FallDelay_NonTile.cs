@@ -56,7 +56,7 @@ public class FallDelay_NonTile : MonoBehaviour
 		float downwardSpeed = Mathf.Max(velocity.y * deltaTime, -terminalVelocity * deltaTime);
 		cachedTransform.Translate(0, downwardSpeed, 0, Space.World);
 
-		if(Physics.Raycast (cachedTransform.position, Vector3.down, 0.5f, raycastLayerMask))
+		if(Physics.Raycast (cachedTransform.position, Vector3.down, raycastDist, raycastLayerMask))
 		{
 			TileIndex tempInd = Singleton<TileSystemManager>.Instance.MineTileSystem.ClosestTileIndexFromWorld(cachedTransform.position);
 			Vector3 tempPos = Singleton<TileSystemManager>.Instance.MineTileSystem.WorldPositionFromTileIndex(tempInd, true);

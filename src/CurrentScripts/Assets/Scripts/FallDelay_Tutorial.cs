@@ -97,7 +97,7 @@ public class FallDelay_Tutorial : MonoBehaviour
 
 			if(!Physics.Raycast (start, Vector3.down, raycastDist, raycastLayerMask))
 			{
-					if(!delaying)
+					if(!delaying && !fall)
 					{
 						StartCoroutine(WaitThenFall(start));
 					}

@@ -661,6 +661,8 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 		itemTabButton.interactable = true;
 		upgradeTabButton.interactable = true;
 		specialTabButton.interactable = false;
+
+		this.UpdateSpecialLabels();
 	}
 	
 	//---------------------------------------------------------

@@ -41,7 +41,7 @@ public class TeleportSurface : Singleton<TeleportSurface>
 		{
 		if (Singleton<PlayerManager>.Instance.playerDead == false) {
 			if (col != null && col.transform.parent) {
-				col.GetComponent<RaycastCharacterController> ().Unparent (this.transform.parent.GetComponent<Platform> ());
+				col.GetComponent<RaycastCharacterController> ().Unparent (col.transform.parent.GetComponent<Platform> ());
 			}
 
 				if (node != null) {

@@ -278,7 +278,7 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 	public void ShowTapButton(bool show) {
 		if (tapControls) {
 			if (Singleton<CameraFollow2D>.Instance.mapMode) {
-				tapControlBtnActivePrev = true;
+				tapControlBtnActivePrev = show;
 			}
 			else {
 				tapControlButton.SetActive(show);
@@ -472,6 +472,7 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 			Advertisement.Show("rewardedVideo", options);
 		}
 		else { 
+			rewardPopup.SetActive(false);
 			ShowUIControls();
 			Singleton<UIManager_Inventory>.Instance.ShowInventoryFromShop();
 		}
@@ -510,7 +511,7 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 			break;
 		}
 
-		rewardButton.SetActive(RewardAvailable());
+		rewardButtonActivePrev = RewardAvailable();
 		rewardPopup.SetActive(false);
 		ShowUIControls();
 		Singleton<UIManager_Inventory>.Instance.ShowInventoryFromShop();
@@ -518,7 +519,7 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 
 	public void OnClickRewardsPopupNo() {
 		rewardPopup.SetActive(false);
-		rewardButton.SetActive(true);
+		rewardButtonActivePrev = true;
 		ShowUIControls();
 		Singleton<UIManager_Inventory>.Instance.ShowInventoryFromShop();
 	}
