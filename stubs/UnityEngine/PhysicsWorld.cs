@@ -1,5 +1,5 @@
 // Stand-in for the physics engine behind UnityEngine's 3D physics (PhysX's simulation step): after
-// FixedUpdate each frame it moves the Rigidbodies (gravity, velocity, stopping on solid BoxColliders,
+// FixedUpdate each frame it moves the Rigidbodies (gravity, velocity, stopping on solid BoxColliders, friction on floors,
 // OnCollisionEnter) and raises OnTriggerEnter/Stay/Exit. Boxes are axis-aligned (their rotated bounds); the
 // ones that do not move by themselves are kept in a grid of unit cells, which Physics.Raycast uses too.
 using System;
