@@ -25,7 +25,8 @@ namespace MarsMinerHost
 		public static void Print(TextWriter output)
 		{
 			output.WriteLine("--- screen at " + Time.time.ToString("0.00") + " s ---");
-			inventory = Object.FindObjectOfType<UIManager_Inventory>();
+			var inventory = Object.FindObjectOfType<UIManager_Inventory>();
+			slidPanel = inventory != null && inventory.inventoryBkg.anchoredPosition.y < 0 ? inventory.inventoryBkg : null;
 			output.WriteLine("scenes: " + string.Join(", ", Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name)));
 			output.WriteLine("shown: " + string.Join(", ", ShownObjects().Select(PathOf)));
 			foreach (Text text in Object.FindObjectsOfType<Text>())
@@ -75,14 +76,15 @@ namespace MarsMinerHost
 			}
 		}
 
-		static UIManager_Inventory inventory;
+		/// The inventory panel while it is slid off the screen, else null.
+		static RectTransform slidPanel;
 
 		/// Not slid off the screen: the inventory panel, on the screen's bottom edge, hides what it holds when the
 		/// inventory moves it below that edge (y &lt; 0).
 		static bool OnScreen(GameObject go)
 		{
 			for (Transform t = go.transform; t != null; t = t.parent)
-				if (inventory != null && t == inventory.inventoryBkg && inventory.inventoryBkg.anchoredPosition.y < 0) return false;
+				if (t == slidPanel) return false;
 			return true;
 		}
 
