@@ -1,5 +1,5 @@
 // Stands in for the Batch SDK (batch.com), namespace Batch: the classes its delegates and the game use.
-// The SDK's enums and delegates are the project's own fragment, src/Assets/Plugins/Batch.cs.cs.
+// The SDK's enums and delegates are the project's own fragment, src/Assets/Plugins/Batch.cs.
 // There is no Batch service here: a restore answers at once with no features.
 using System.Collections.Generic;
 using UnityEngine;
