@@ -87,9 +87,9 @@ public class PlayerInventory : MonoBehaviour {
 
 			this.cash = 100;
 
-			inventory[0].num = 10;
-			inventory[1].num = 10;
-			inventory[2].num = 10;
+			inventory[(int)InventoryItem_Enum.Ladder].num = 10;
+			inventory[(int)InventoryItem_Enum.Support].num = 10;
+			inventory[(int)InventoryItem_Enum.Bridge].num = 10;
 		}
 
 				if (Own (InventoryItem_Enum.HelmetSpike))
@@ -440,9 +440,9 @@ public class PlayerInventory : MonoBehaviour {
 			{
 			case InventoryItem_Enum.Saw:
 				
-				if(invItem.num >=5)
+				if(invItem.num >=MAX_SAW_USE)
 				{
-					invItem.num -= 5;
+					invItem.num -= MAX_SAW_USE;
 					retVal = true;
 				}
 				

@@ -48,7 +48,7 @@ public class PlayerStrength : MonoBehaviour
 
     public int GetStrengthFromLevel(StrengthLevel_ENUM level)
     {
-        return (int)STRENGTH_STARTING_SIZE + ((int)level * (int)STRENGTH_UPGRADE_SIZE_INCREMENT);
+        return STRENGTH_STARTING_SIZE + ((int)level * STRENGTH_UPGRADE_SIZE_INCREMENT);
     }
 
     public void SetStrengthUpgradeLevel(StrengthLevel_ENUM level)
