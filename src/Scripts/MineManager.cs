@@ -389,7 +389,7 @@ public class MineManager : Singleton<MineManager>
 		bool shouldEraseTile = false;
 
 		if (td != null) {
-			int tileFlags = (int)td.UserFlags;
+			int tileFlags = td.UserFlags;
 
 			TileState_ENUM currState = TileFlags.GetTileState (tileFlags);
 			type = TileFlags.GetTileType (tileFlags);
@@ -597,7 +597,7 @@ public class MineManager : Singleton<MineManager>
 		bool shouldEraseTile = false;
 
 		if (td != null) {
-			int tileFlags = (int)td.UserFlags;
+			int tileFlags = td.UserFlags;
 
 			TileState_ENUM currState = TileFlags.GetTileState (tileFlags);
 
@@ -739,7 +739,7 @@ public class MineManager : Singleton<MineManager>
 		bool didDestroy = false;
 
 		if (td != null) {
-			int tileFlags = (int)td.UserFlags;
+			int tileFlags = td.UserFlags;
 
 			if(TileFlags.TileCanBeMined (tileFlags) || TileFlags.GetTileType (tileFlags) == TileType_ENUM.StoneFall || ( laser && TileFlags.GetTileType (tileFlags) == TileType_ENUM.StoneNoFall) ){
 
@@ -966,7 +966,7 @@ public class MineManager : Singleton<MineManager>
 		bool didPlace = false;
 		//fail check
 		if (td == null) {
-			item_brushes[0][0].Paint (TileSystemManager.Instance.MineTileSystem, index);
+			item_brushes[(int)TileItem_ENUM.Ladder][0].Paint (TileSystemManager.Instance.MineTileSystem, index);
 			TileSystemManager.Instance.MineTileSystem.RefreshSurroundingTiles (index, RefreshFlags.PreservePaintedFlags);
 
 			SoundManager.PlaySFX (SoundManager.LoadFromGroup ("Build"));
@@ -1007,7 +1007,7 @@ public class MineManager : Singleton<MineManager>
 						particle.transform.position = TileSystemManager.Instance.MineTileSystem.WorldPositionFromTileIndex (tempIndex);
 
 
-					item_brushes [1] [0].Paint (TileSystemManager.Instance.SupportTileSystem, tempIndex);
+					item_brushes [(int)TileItem_ENUM.Support] [0].Paint (TileSystemManager.Instance.SupportTileSystem, tempIndex);
 					didPlace = true;
 				}
 
@@ -1033,7 +1033,7 @@ public class MineManager : Singleton<MineManager>
 						particle.transform.position = TileSystemManager.Instance.MineTileSystem.WorldPositionFromTileIndex (tempIndex);
 
 
-					item_brushes [1] [0].Paint (TileSystemManager.Instance.SupportTileSystem, tempIndex);
+					item_brushes [(int)TileItem_ENUM.Support] [0].Paint (TileSystemManager.Instance.SupportTileSystem, tempIndex);
 					didPlace = true;
 				}
 
@@ -1069,7 +1069,7 @@ public class MineManager : Singleton<MineManager>
 		bool tdIsElevator = td != null && TileFlags.GetTileItemType (td.UserFlags) == TileItem_ENUM.Elevator;
 
 		if(CanPlaceBridgeAtIndex(index)){
-				item_brushes [2] [0].Paint (TileSystemManager.Instance.BridgeTileSystem, indexBelow);
+				item_brushes [(int)TileItem_ENUM.Bridge] [0].Paint (TileSystemManager.Instance.BridgeTileSystem, indexBelow);
 				Debug.Log ("Bridge Placed");
 
 				SoundManager.PlaySFX (SoundManager.LoadFromGroup ("Build"));
@@ -1286,9 +1286,9 @@ public class MineManager : Singleton<MineManager>
 		TileData tdBridge = TileSystemManager.Instance.BridgeTileSystem.GetTile (index);
 		TileData tdBelow = TileSystemManager.Instance.MineTileSystem.GetTile (index.row + 1, index.column);
 
-		bool tdBelowIsNotUnbreakable = tdBelow != null && TileFlags.GetTileType (tdBelow.UserFlags) == TileType_ENUM.GroundSurface && !TileFlags.TileCanBeMined (tdBelow.UserFlags) ||
+		bool tdOrBelowIsUnbreakable = tdBelow != null && TileFlags.GetTileType (tdBelow.UserFlags) == TileType_ENUM.GroundSurface && !TileFlags.TileCanBeMined (tdBelow.UserFlags) ||
 		      (td != null && TileFlags.GetTileType (td.UserFlags) == TileType_ENUM.GroundSurface && !TileFlags.TileCanBeMined (td.UserFlags));
-		if(tdBelowIsNotUnbreakable)
+		if(tdOrBelowIsUnbreakable)
 		{
 			canPlace = false;
 		}
@@ -1297,7 +1297,7 @@ public class MineManager : Singleton<MineManager>
 		bool tdBelowIsElevator = tdBelow != null && TileFlags.GetTileItemType (tdBelow.UserFlags) == TileItem_ENUM.Elevator;
 		if (tdBridge != null && TileFlags.GetTileItemType (tdBridge.UserFlags) == TileItem_ENUM.EndOfTrial ||
 			(tdBelow != null && (
-				TileFlags.GetTileType (tdBelow.UserFlags) == default(TileType_ENUM) || 
+				TileFlags.GetTileType (tdBelow.UserFlags) == TileType_ENUM.Boundary || 
 				TileFlags.GetTileType (tdBelow.UserFlags) == TileType_ENUM.MountainEdgeLeft ||
 				TileFlags.GetTileType (tdBelow.UserFlags) == TileType_ENUM.MountainEdgeRight ||
 				TileFlags.GetTileItemType (tdBelow.UserFlags) == TileItem_ENUM.Respawn ||
@@ -1312,7 +1312,7 @@ public class MineManager : Singleton<MineManager>
 					TileFlags.GetTileItemType (td.UserFlags) == TileItem_ENUM.O2Station ||
 					TileFlags.GetTileItemType (td.UserFlags) == TileItem_ENUM.Store ||
 					TileFlags.GetTileItemType (td.UserFlags) == TileItem_ENUM.Rocket) || 
-				(tdIsElevator && tdBelowIsElevator != false)))) {
+				(tdIsElevator && tdBelowIsElevator)))) {
 
 			canPlace = false;
 		} 
@@ -1328,7 +1328,7 @@ public class MineManager : Singleton<MineManager>
 		while(elevatorLength > 0){
 			td = TileSystemManager.Instance.MineTileSystem.GetTile (tempIndex);
 			if (td != null && 
-				(TileFlags.GetTileType (td.UserFlags) == default(TileType_ENUM) ||
+				(TileFlags.GetTileType (td.UserFlags) == TileType_ENUM.Boundary ||
 				TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.Respawn ||
 				TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.FuelStation ||
 				TileFlags.GetTileItemType(td.UserFlags) == TileItem_ENUM.O2Station ||
@@ -1340,7 +1340,7 @@ public class MineManager : Singleton<MineManager>
 			}
 
 			DestroyTileAtIndex (tempIndex, false, false);
-			item_brushes [3] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
+			item_brushes [(int)TileItem_ENUM.Elevator] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
 			TileSystemManager.Instance.MineTileSystem.RefreshSurroundingTiles (tempIndex, RefreshFlags.PreservePaintedFlags);
 
 			//build particle
@@ -1403,7 +1403,7 @@ public class MineManager : Singleton<MineManager>
 			                       PlayerManager.Instance.GetPlayerWorldPos (),
 			                       Quaternion.identity
 		                       );
-		if ((bool)dynamiteGO.GetComponent<Rigidbody> ()) {
+		if (dynamiteGO.GetComponent<Rigidbody> ()) {
 			dynamiteGO.GetComponent<Rigidbody> ().AddForce (new Vector3 (0, 150, 0));
 			dynamiteGO.GetComponent<Rigidbody> ().AddTorque(new Vector3 (0, 0, (Random.value - 0.5f) * 25));
 
@@ -1718,7 +1718,7 @@ public class MineManager : Singleton<MineManager>
 
 				TileData artifactTD = TileSystemManager.Instance.MineTileSystem.GetTile(TileSystemManager.Instance.MineTileSystem.ClosestTileIndexFromWorld (loc));
 				if(artifactTD != null && TileFlags.TileIsOre(artifactTD.UserFlags) && TileFlags.GetTileOreType(artifactTD.UserFlags) == TileOre_ENUM.Artifact){
-					Instantiate (ore_prefabs [16], loc, Quaternion.identity);
+					Instantiate (ore_prefabs [(int)TileOre_ENUM.Map], loc, Quaternion.identity);
 
 					Vector3 particleSpawnLoc = loc;
 					particleSpawnLoc.z -= 0.8f;
@@ -1759,7 +1759,7 @@ public class MineManager : Singleton<MineManager>
 		//fail check
 		if (td == null) {
 
-			item_brushes [5] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
+			item_brushes [(int)TileItem_ENUM.Store] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
 			Debug.Log ("Store Placed");
 
 			//build particle
@@ -1786,7 +1786,7 @@ public class MineManager : Singleton<MineManager>
 		//fail check
 		if (td == null) {
 
-			item_brushes [4] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
+			item_brushes [(int)TileItem_ENUM.O2Station] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
 			Debug.Log ("O2 Station Placed");
 
 			//build particle
@@ -1813,7 +1813,7 @@ public class MineManager : Singleton<MineManager>
 		//fail check
 		if (td == null) {
 
-			item_brushes [6] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
+			item_brushes [(int)TileItem_ENUM.FuelStation] [0].Paint (TileSystemManager.Instance.MineTileSystem, tempIndex);
 			Debug.Log ("Fuel Station Placed");
 
 			//build particle

@@ -265,7 +265,7 @@ public class MineGenerator : Singleton<MineGenerator> {
 			if (crustLevel3Enabled)
 				numberOfCrustLvlsEnabled++;
 			
-			crustDivisor = (int)((size_y - groundLevel)/numberOfCrustLvlsEnabled);
+			crustDivisor = (size_y - groundLevel)/numberOfCrustLvlsEnabled;
 			crustLevel1 = groundLevel + crustDivisor;
 			crustLevel2 = groundLevel + (crustDivisor*2);
 			crustLevel3 = groundLevel + (crustDivisor*3);
@@ -766,21 +766,21 @@ public class MineGenerator : Singleton<MineGenerator> {
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row-1,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row+1,x);
-				mine_brushes[2][0].Paint(mineTileSystem, row+1, x);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, row+1, x);
 				underside = row + 1;
 				
 			} else {		
 				
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row-1,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,x);
-				mine_brushes[2][0].Paint(mineTileSystem, row, x);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, row, x);
 				underside = row;
 				
 			}
 			
 			for (int y = underside+1; y < min; y++) {
 				
-				mine_brushes[3][0].Paint(mineTileSystem, y, x);
+				mine_brushes[(int)TileType_ENUM.Ground0][0].Paint(mineTileSystem, y, x);
 				background_brushes[0][0].Paint(bkgTileSystem, y, x);
 				background_brushes[0][0].Paint(bkgTileSystem, y-1, x);
 				fow_brush.Paint(fowTileSystem, y, x);
@@ -813,33 +813,33 @@ public class MineGenerator : Singleton<MineGenerator> {
 			
 			if (rt == true && lt == true) {
 				
-				mine_brushes[2][0].Paint(mineTileSystem, surfaceList[i]); //Dirt Block
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, surfaceList[i]); //Dirt Block
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i]);
 				
 			} else if (rt == true && lt == false) {		//TOP LEFT
 				
 				fow_brush.Paint(fowTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
-				mine_brushes[9][0].Paint(mineTileSystem, surfaceList[i]);
+				mine_brushes[(int)TileType_ENUM.MountainEdgeLeft][0].Paint(mineTileSystem, surfaceList[i]);
 				background_brushes[0][1].Paint(bkgTileSystem, surfaceList[i]);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
 				
 			} else if (lt == true && rt == false) {					// TOP RIGHT
 				
 				fow_brush.Paint(fowTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
-				mine_brushes[10][0].Paint(mineTileSystem, surfaceList[i]);
+				mine_brushes[(int)TileType_ENUM.MountainEdgeRight][0].Paint(mineTileSystem, surfaceList[i]);
 				background_brushes[0][2].Paint(bkgTileSystem, surfaceList[i]);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
 				
 			} else if (isFinal == true) {
 				
-				mine_brushes[2][0].Paint(mineTileSystem, surfaceList[i].row+1, surfaceList[i].column);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, surfaceList[i].row+1, surfaceList[i].column);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row+1, surfaceList[i].column);
 			}
 			
 		}
 		
 		for (int i = boundaryWidth_sides + 1; i < startAreaWidth + boundaryWidth_sides - 1; i++) {
-			mine_brushes[2][4].Paint(mineTileSystem, groundLevel, i);
+			mine_brushes[(int)TileType_ENUM.GroundSurface][4].Paint(mineTileSystem, groundLevel, i);
 		}
 		
 		for (int i = startAreaWidth + boundaryWidth_sides; i < startAreaWidth + boundaryWidth_sides + startElevatorOffset; i++) {
@@ -854,21 +854,21 @@ public class MineGenerator : Singleton<MineGenerator> {
 		}
 		
 		for (int i = groundLevel - 1; i <  groundLevel + 11; i++) {
-			MineManager.Instance.item_brushes[3][0].Paint(mineTileSystem, i, startAreaWidth + boundaryWidth_sides + startElevatorOffset);
+			MineManager.Instance.item_brushes[(int)TileItem_ENUM.Elevator][0].Paint(mineTileSystem, i, startAreaWidth + boundaryWidth_sides + startElevatorOffset);
 			Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(i , startAreaWidth + boundaryWidth_sides + startElevatorOffset);
 		}
 		
-		mine_brushes[7][0].Paint(mineTileSystem, groundLevel + 11, startAreaWidth + boundaryWidth_sides + startElevatorOffset);
-		mine_brushes[7][0].Paint(mineTileSystem, groundLevel + 11, startAreaWidth + boundaryWidth_sides + startElevatorOffset - 1);
-		mine_brushes[7][0].Paint(mineTileSystem, groundLevel + 11, startAreaWidth + boundaryWidth_sides + startElevatorOffset + 1);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundLevel + 11, startAreaWidth + boundaryWidth_sides + startElevatorOffset);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundLevel + 11, startAreaWidth + boundaryWidth_sides + startElevatorOffset - 1);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundLevel + 11, startAreaWidth + boundaryWidth_sides + startElevatorOffset + 1);
 		
 		background_brushes[0][1].Paint(bkgTileSystem, groundLevel - 1, startAreaWidth + boundaryWidth_sides);
 		
-		MineManager.Instance.item_brushes[7][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 3);
-		MineManager.Instance.item_brushes[8][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 5);
-		MineManager.Instance.item_brushes[5][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 7);
-		MineManager.Instance.item_brushes[4][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 11);
-		MineManager.Instance.item_brushes[6][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 9);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Rocket][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 3);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Respawn][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 5);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Store][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 7);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.O2Station][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 11);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.FuelStation][0].Paint(mineTileSystem, groundLevel - 1, boundaryWidth_sides + 9);
 		
 	}
 	
@@ -922,21 +922,21 @@ public class MineGenerator : Singleton<MineGenerator> {
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row-1,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row+1,x);
-				mine_brushes[2][0].Paint(mineTileSystem, row+1, x);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, row+1, x);
 				underside = row + 1;
 				
 			} else {		
 				
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row-1,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,x);
-				mine_brushes[2][0].Paint(mineTileSystem, row, x);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, row, x);
 				underside = row;
 				
 			}
 			
 			for (int y = underside+1; y < min; y++) {
 				
-				mine_brushes[3][0].Paint(mineTileSystem, y, x);
+				mine_brushes[(int)TileType_ENUM.Ground0][0].Paint(mineTileSystem, y, x);
 				background_brushes[0][0].Paint(bkgTileSystem, y, x);
 				background_brushes[0][0].Paint(bkgTileSystem, y-1, x);
 				fow_brush.Paint(fowTileSystem, y, x);
@@ -971,33 +971,33 @@ public class MineGenerator : Singleton<MineGenerator> {
 			
 			if (rt == true && lt == true) {
 				
-				mine_brushes[2][0].Paint(mineTileSystem, surfaceList[i]); //Dirt Block
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, surfaceList[i]); //Dirt Block
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i]);
 				
 			} else if (rt == true && lt == false) {		//TOP LEFT
 				
 				fow_brush.Paint(fowTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
-				mine_brushes[9][0].Paint(mineTileSystem, surfaceList[i]);
+				mine_brushes[(int)TileType_ENUM.MountainEdgeLeft][0].Paint(mineTileSystem, surfaceList[i]);
 				background_brushes[0][1].Paint(bkgTileSystem, surfaceList[i]);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
 				
 			} else if (lt == true && rt == false) {					// TOP RIGHT
 				
 				fow_brush.Paint(fowTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
-				mine_brushes[10][0].Paint(mineTileSystem, surfaceList[i]);
+				mine_brushes[(int)TileType_ENUM.MountainEdgeRight][0].Paint(mineTileSystem, surfaceList[i]);
 				background_brushes[0][2].Paint(bkgTileSystem, surfaceList[i]);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
 				
 			} else if (isFinal == true) {
 				
-				mine_brushes[2][0].Paint(mineTileSystem, surfaceList[i].row+1, surfaceList[i].column);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, surfaceList[i].row+1, surfaceList[i].column);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row+1, surfaceList[i].column);
 			}
 			
 		}
 		
 		for (int i = levelWidth - 2; i > levelWidth - startAreaWidth; i--) {
-			mine_brushes[2][4].Paint(mineTileSystem, groundLevel, i);
+			mine_brushes[(int)TileType_ENUM.GroundSurface][4].Paint(mineTileSystem, groundLevel, i);
 		}
 		
 		for (int i = levelWidth - startAreaWidth; i > levelWidth - (startAreaWidth + startElevatorOffset) ; i--) {
@@ -1013,23 +1013,23 @@ public class MineGenerator : Singleton<MineGenerator> {
 		}
 		
 		for (int i = groundLevel - 1; i <  groundLevel + 11; i++) {
-			MineManager.Instance.item_brushes[3][0].Paint(mineTileSystem, i, levelWidth - (startAreaWidth + startElevatorOffset));
+			MineManager.Instance.item_brushes[(int)TileItem_ENUM.Elevator][0].Paint(mineTileSystem, i, levelWidth - (startAreaWidth + startElevatorOffset));
 			Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(i , levelWidth - (startAreaWidth + startElevatorOffset));
 		}
 		
-		mine_brushes[7][0].Paint(mineTileSystem, groundLevel + 11, levelWidth - (startAreaWidth + startElevatorOffset));
-		mine_brushes[7][0].Paint(mineTileSystem, groundLevel + 11, levelWidth - (startAreaWidth + startElevatorOffset) - 1);
-		mine_brushes[7][0].Paint(mineTileSystem, groundLevel + 11, levelWidth - (startAreaWidth + startElevatorOffset) + 1);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundLevel + 11, levelWidth - (startAreaWidth + startElevatorOffset));
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundLevel + 11, levelWidth - (startAreaWidth + startElevatorOffset) - 1);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundLevel + 11, levelWidth - (startAreaWidth + startElevatorOffset) + 1);
 		
 		
 		background_brushes[0][2].Paint(bkgTileSystem, groundLevel - 1, levelWidth - startAreaWidth - 1);
 		
 		
-		MineManager.Instance.item_brushes[7][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 4);
-		MineManager.Instance.item_brushes[8][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 6);
-		MineManager.Instance.item_brushes[5][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 8);
-		MineManager.Instance.item_brushes[4][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 12);
-		MineManager.Instance.item_brushes[6][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 10);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Rocket][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 4);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Respawn][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 6);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Store][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 8);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.O2Station][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 12);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.FuelStation][0].Paint(mineTileSystem, groundLevel - 1, levelWidth - 10);
 		
 	}
 	
@@ -1103,21 +1103,21 @@ public class MineGenerator : Singleton<MineGenerator> {
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row-1,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row+1,x);
-				mine_brushes[2][0].Paint(mineTileSystem, row+1, x);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, row+1, x);
 				underside = row + 1;
 				
 			} else {		
 				
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row-1,x);
 				Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(row,x);
-				mine_brushes[2][0].Paint(mineTileSystem, row, x);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, row, x);
 				underside = row;
 				
 			}
 			
 			for (int y = underside+1; y < min; y++) {
 				
-				mine_brushes[3][0].Paint(mineTileSystem, y, x);
+				mine_brushes[(int)TileType_ENUM.Ground0][0].Paint(mineTileSystem, y, x);
 				background_brushes[0][0].Paint(bkgTileSystem, y, x);
 				background_brushes[0][0].Paint(bkgTileSystem, y-1, x);
 				fow_brush.Paint(fowTileSystem, y, x);
@@ -1151,33 +1151,33 @@ public class MineGenerator : Singleton<MineGenerator> {
 			
 			if (rt == true && lt == true) {
 				
-				mine_brushes[2][0].Paint(mineTileSystem, surfaceList[i]); //Dirt Block
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, surfaceList[i]); //Dirt Block
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i]);
 				
 			} else if (rt == true && lt == false) {		//TOP LEFT
 				
 				fow_brush.Paint(fowTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
-				mine_brushes[9][0].Paint(mineTileSystem, surfaceList[i]);
+				mine_brushes[(int)TileType_ENUM.MountainEdgeLeft][0].Paint(mineTileSystem, surfaceList[i]);
 				background_brushes[0][1].Paint(bkgTileSystem, surfaceList[i]);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
 				
 			} else if (lt == true && rt == false) {					// TOP RIGHT
 				
 				fow_brush.Paint(fowTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
-				mine_brushes[10][0].Paint(mineTileSystem, surfaceList[i]);
+				mine_brushes[(int)TileType_ENUM.MountainEdgeRight][0].Paint(mineTileSystem, surfaceList[i]);
 				background_brushes[0][2].Paint(bkgTileSystem, surfaceList[i]);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row + 1, surfaceList[i].column);
 				
 			} else if (isFinal == true) {
 				
-				mine_brushes[2][0].Paint(mineTileSystem, surfaceList[i].row+1, surfaceList[i].column);
+				mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, surfaceList[i].row+1, surfaceList[i].column);
 				background_brushes[0][0].Paint(bkgTileSystem, surfaceList[i].row+1, surfaceList[i].column);
 			}
 			
 		}
 		
 		for (int i = startMin + 1; i < startMax - 1; i++) {
-			mine_brushes[2][4].Paint(mineTileSystem, groundnoiseLevel + 1, i);
+			mine_brushes[(int)TileType_ENUM.GroundSurface][4].Paint(mineTileSystem, groundnoiseLevel + 1, i);
 		}
 		
 		for (int i = startMin; i > startMin - elevatorOffset ; i--) {
@@ -1193,19 +1193,19 @@ public class MineGenerator : Singleton<MineGenerator> {
 		}
 		
 		for (int i = groundnoiseLevel; i <  groundnoiseLevel + 11; i++) {
-			MineManager.Instance.item_brushes[3][0].Paint(mineTileSystem, i, startMin - elevatorOffset);
+			MineManager.Instance.item_brushes[(int)TileItem_ENUM.Elevator][0].Paint(mineTileSystem, i, startMin - elevatorOffset);
 			Singleton<TileSystemManager>.Instance.FogOfWarTileSystem.EraseTile(i, startMin - elevatorOffset);
 		}
 		
-		mine_brushes[7][0].Paint(mineTileSystem, groundnoiseLevel + 11, startMin - elevatorOffset);
-		mine_brushes[7][0].Paint(mineTileSystem, groundnoiseLevel + 11, startMin - elevatorOffset - 1);
-		mine_brushes[7][0].Paint(mineTileSystem, groundnoiseLevel + 11, startMin - elevatorOffset + 1);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundnoiseLevel + 11, startMin - elevatorOffset);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundnoiseLevel + 11, startMin - elevatorOffset - 1);
+		mine_brushes[(int)TileType_ENUM.StoneFall][0].Paint(mineTileSystem, groundnoiseLevel + 11, startMin - elevatorOffset + 1);
 		
-		MineManager.Instance.item_brushes[7][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 4);
-		MineManager.Instance.item_brushes[8][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 6);
-		MineManager.Instance.item_brushes[5][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 8);
-		MineManager.Instance.item_brushes[4][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 12);
-		MineManager.Instance.item_brushes[6][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 10);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Rocket][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 4);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Respawn][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 6);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.Store][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 8);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.O2Station][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 12);
+		MineManager.Instance.item_brushes[(int)TileItem_ENUM.FuelStation][0].Paint(mineTileSystem, groundnoiseLevel, startMax - 10);
 	}
 	
 	private void GenerateLvlNoise(TileType_ENUM ground, int levelWidth, int levelHeight, int levelDepth) {
@@ -1287,7 +1287,7 @@ public class MineGenerator : Singleton<MineGenerator> {
 						mine_brushes[(int)TileType_ENUM.Boundary][3].Paint(mineTileSystem, row, column);
 						background_brushes[0][2].Paint(bkgTileSystem, row, column);
 					} else if (row > groundLevel - boundaryWidth_sides + column) {
-						mine_brushes[2][4].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.GroundSurface][4].Paint(mineTileSystem, row, column);
 						background_brushes[0][0].Paint(bkgTileSystem, row, column);
 						fow_brush.Paint(fowTileSystem, row, column);
 					} else {		//row < groundLevel - boundaryWidth_sides + column
@@ -1300,7 +1300,7 @@ public class MineGenerator : Singleton<MineGenerator> {
 						mine_brushes[(int)TileType_ENUM.Boundary][2].Paint(mineTileSystem, row, column);
 						background_brushes[0][1].Paint(bkgTileSystem, row, column);
 					} else if (row > groundLevel + (size_x - column - boundaryWidth_sides) - 1) {
-						mine_brushes[2][4].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.GroundSurface][4].Paint(mineTileSystem, row, column);
 						background_brushes[0][0].Paint(bkgTileSystem, row, column);
 						fow_brush.Paint(fowTileSystem, row, column);
 					} else {
@@ -1336,10 +1336,10 @@ public class MineGenerator : Singleton<MineGenerator> {
 					fow_brush.Paint(fowTileSystem, row, column);
 				} else if (row == groundLevel) {
 					if ((column <= startAreaWidth + boundaryWidth_sides && startLocation == MineGenStartArea.LEFT) || (column >= size_x - boundaryWidth_sides - startAreaWidth && startLocation == MineGenStartArea.RIGHT)) {
-						mine_brushes[2][0].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.GroundSurface][0].Paint(mineTileSystem, row, column);
 						background_brushes[0][0].Paint(bkgTileSystem, row, column);
 					} else {
-						mine_brushes[3][0].Paint(mineTileSystem, row, column);
+						mine_brushes[(int)TileType_ENUM.Ground0][0].Paint(mineTileSystem, row, column);
 						background_brushes[0][0].Paint(bkgTileSystem, row, column);
 						fow_brush.Paint(fowTileSystem, row, column);
 					}

@@ -87,10 +87,10 @@ public class TileFlags : MonoBehaviour
 	public static bool TileIsGround(int flags)
 		{
 		return ((TileFlags.TileIsNormal (flags)) && 
-				(((flags & (63)) == 3)||
-				((flags & (63)) == 4)||
-				((flags & (63)) == 5)||
-				((flags & (63)) == 6))); 
+				(((flags & (63)) == (int)TileType_ENUM.Ground0)||
+				((flags & (63)) == (int)TileType_ENUM.Ground1)||
+				((flags & (63)) == (int)TileType_ENUM.Ground2)||
+				((flags & (63)) == (int)TileType_ENUM.Ground3))); 
 		}
 
 	public static TileOre_ENUM GetTileOreType(int flags) //6-bit integer represents index in TileOre_ENUM.
@@ -104,17 +104,17 @@ public class TileFlags : MonoBehaviour
 
 	public static bool TileIsMtnEdgeLeft(int flags)
 		{
-		return ((flags & 63) == 9);
+		return ((flags & 63) == (int)TileType_ENUM.MountainEdgeLeft);
 		}
 
 	public static bool TileIsMtnEdgeRight(int flags)
 		{
-		return ((flags & 63) == 10);
+		return ((flags & 63) == (int)TileType_ENUM.MountainEdgeRight);
 		}
 
 	public static bool TileIsMtnEdge(int flags)
 		{
-		return ((flags & 63) == 10 || (flags & 63) == 9);
+		return ((flags & 63) == (int)TileType_ENUM.MountainEdgeRight || (flags & 63) == (int)TileType_ENUM.MountainEdgeLeft);
 		}
 
 	public static bool BackgroundTileIsEdge(int flags)
