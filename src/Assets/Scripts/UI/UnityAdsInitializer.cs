@@ -15,8 +15,7 @@ public class UnityAdsInitializer : MonoBehaviour
     void Start ()
     {
 #if UNITY_ADS
-        string id = null;
-        id = this.androidGameId;
+        string id = this.androidGameId;
         if (Advertisement.isSupported && !Advertisement.isInitialized)
         {
             Advertisement.Initialize(id, this.testMode);

@@ -179,7 +179,7 @@ public class UIManager_MainMenu : MonoBehaviour {
 
 		//delete save file
 		ES2.Delete("SG" + tempSlotToErase + ".dat");
-		for(int i=0;i<6;i++)
+		for(int i=0;i<(int)Level_Enum._NUM_LEVELS;i++)
 			ES2.Delete("SG" + tempSlotToErase + "L" + i + ".dat");
 	
 		switch(tempSlotToErase)

@@ -277,28 +277,28 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 
 	public void UpdateItemLabels()
 	{
-		ladderPriceText.text = "$ " + 10;
-		supportPriceText.text = "$ " + 10;
-		bridgePriceText.text = "$ " + 10;
-		elevatorPriceText.text = "$ " + 2000;
-		dynamitePriceText.text = "$ " + 500;
-		explosiveTipPriceText.text = "$ " + 100;
-		prospectorBotPriceText.text = "$ " + 200;
-		teleporterPriceText.text = "$ " + 10000;
-		parachutePriceText.text = "$ " + 700;
-		jetpackPriceText.text = "$ " + 20000;
-		runningShoesPriceText.text = "$ " + 25000;
-		o2RefillPriceText.text = "$ " + 1000;
-		fuelRefillPriceText.text = "$ " + 1000;
-		helmetSpikePriceText.text = "$ " + 700;
-		floppyDiskPriceText.text = "$ " + 50000;
-		sawPriceText.text = "$ " + 500;
-		o2StationPriceText.text = "$ " + 50000;
-		fuelStationPriceText.text = "$ " + 50000;
-		storePriceText.text = "$ " + 100000;
-		artifactRadarPriceText.text = "$ " + 75000;
-		energyDrinkPriceText.text = "$ " + 1000;
-		miningLaserPriceText.text = "$ " + 500000;
+		ladderPriceText.text = "$ " + PriceSheet.Ladder;
+		supportPriceText.text = "$ " + PriceSheet.Support;
+		bridgePriceText.text = "$ " + PriceSheet.Bridge;
+		elevatorPriceText.text = "$ " + PriceSheet.Elevator;
+		dynamitePriceText.text = "$ " + PriceSheet.Dynamite;
+		explosiveTipPriceText.text = "$ " + PriceSheet.ExplosiveTip;
+		prospectorBotPriceText.text = "$ " + PriceSheet.ProspectorBot;
+		teleporterPriceText.text = "$ " + PriceSheet.Teleporter;
+		parachutePriceText.text = "$ " + PriceSheet.Parachute;
+		jetpackPriceText.text = "$ " + PriceSheet.JetPack;
+		runningShoesPriceText.text = "$ " + PriceSheet.RunningShoes;
+		o2RefillPriceText.text = "$ " + PriceSheet.O2Refill;
+		fuelRefillPriceText.text = "$ " + PriceSheet.FuelRefill;
+		helmetSpikePriceText.text = "$ " + PriceSheet.HelmetSpike;
+		floppyDiskPriceText.text = "$ " + PriceSheet.FloppyDisk;
+		sawPriceText.text = "$ " + PriceSheet.Saw;
+		o2StationPriceText.text = "$ " + PriceSheet.O2Station;
+		fuelStationPriceText.text = "$ " + PriceSheet.FuelStation;
+		storePriceText.text = "$ " + PriceSheet.Store;
+		artifactRadarPriceText.text = "$ " + PriceSheet.ArtifactRadar;
+		energyDrinkPriceText.text = "$ " + PriceSheet.EnergyDrink;
+		miningLaserPriceText.text = "$ " + PriceSheet.MiningLaser;
 
 		int numOwned = Singleton<PlayerManager>.Instance.inventory.GetItemCount(InventoryItem_Enum.Ladder); 
 		ladderOwnedText.text = ScriptLocalization.Get("Game/OWNED") + ": " + numOwned;
@@ -546,13 +546,13 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 			JumpUpgradeProgress[0].SetActive(true);
 			JumpUpgradeProgress[1].SetActive(false);
 
-			JumpUpgradePriceText.text = "$ " + 50000;
+			JumpUpgradePriceText.text = "$ " + PriceSheet.DoubleJump;
 		} else
 		{
 			JumpUpgradeProgress[0].SetActive(false);
 			JumpUpgradeProgress[1].SetActive(false);
 
-			JumpUpgradePriceText.text = "$ " + 25000;
+			JumpUpgradePriceText.text = "$ " + PriceSheet.Jump;
 		}
 
 		//---------------------
@@ -568,13 +568,13 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 			PickaxeUpgradeProgress[0].SetActive(true);
 			PickaxeUpgradeProgress[1].SetActive(false);
 
-			PickaxeUpgradePriceText.text = "$ " + 100000;
+			PickaxeUpgradePriceText.text = "$ " + PriceSheet.ZirconiaPickaxe;
 		} else
 		{
 			PickaxeUpgradeProgress[0].SetActive(false);
 			PickaxeUpgradeProgress[1].SetActive(false);
 
-			PickaxeUpgradePriceText.text = "$ " + 50000;
+			PickaxeUpgradePriceText.text = "$ " + PriceSheet.StonePickaxe;
 		}
 
 		//---------------------
@@ -588,7 +588,7 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 		{
 			MineLaserUpgradeProgress[0].SetActive(false);
 
-			MineLaserUpgradePriceText.text = "$ " + 100000;
+			MineLaserUpgradePriceText.text = "$ " + PriceSheet.MiningLaserCharge;
 		}
 }
 	
@@ -1391,172 +1391,172 @@ public class UIManager_Shop : Singleton<UIManager_Shop>
 
 	public void ShowShopInfo_Equip_Ladder()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[0]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Ladder]));
 	}
 	public void ShowShopInfo_Equip_Support()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[1]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Support]));
 	}
 	public void ShowShopInfo_Equip_Bridge()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[2]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Bridge]));
 	}
 	public void ShowShopInfo_Equip_Elevator()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[3]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Elevator]));
 	}
 	public void ShowShopInfo_Equip_Dynamite()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[4]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Dynamite]));
 	}
 	public void ShowShopInfo_Equip_ExplosiveTip()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[5]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.ExplosiveTip]));
 	}
 	public void ShowShopInfo_Equip_ProspectorBot()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[6]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.ProspectorBot]));
 	}
 	public void ShowShopInfo_Equip_Teleporter()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[7]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Teleporter]));
 	}
 	public void ShowShopInfo_Equip_Parachute()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[8]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Parachute]));
 	}
 	public void ShowShopInfo_Equip_EnergyDrink()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[9]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.EnergyDrink]));
 	}
 	public void ShowShopInfo_Equip_Jetpack()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[10]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.JetPack]));
 	}
 	public void ShowShopInfo_Equip_FloppyDisk()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[20]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.FloppyDisk]));
 	}
 	public void ShowShopInfo_Equip_MiningLaser()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[21]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.MiningLaser]));
 	}
 	public void ShowShopInfo_Equip_RunningShoes()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[11]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.RunningShoes]));
 	}
 	public void ShowShopInfo_Equip_ArtifactRadar()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[12]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.ArtifactRadar]));
 	}
 	public void ShowShopInfo_Equip_O2Refill()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[13]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.O2Refill]));
 	}
 	public void ShowShopInfo_Equip_FuelRefill()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[14]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.FuelRefill]));
 	}
 	public void ShowShopInfo_Equip_HelmetSpike()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[15]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.HelmetSpike]));
 	}
 	public void ShowShopInfo_Equip_Saw()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[16]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Saw]));
 	}
 	public void ShowShopInfo_Equip_O2Station()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[17]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.O2Station]));
 	}
 	public void ShowShopInfo_Equip_FuelStation()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[18]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.FuelStation]));
 	}
 	public void ShowShopInfo_Equip_Store()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[19]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Store]));
 	}
 
 	public void ShowShopInfo_Upgrade_Backpack()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[23]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Backpack]));
 	}
 	public void ShowShopInfo_Upgrade_Flashlight()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[24]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Flashlight]));
 	}
 	public void ShowShopInfo_Upgrade_O2Tank()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[25]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.O2Tank]));
 	}
 	public void ShowShopInfo_Upgrade_FuelTank()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[26]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.FuelTank]));
 	}
 	public void ShowShopInfo_Upgrade_Strength()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[27]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Strength]));
 	}
 	public void ShowShopInfo_Upgrade_Precision()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[28]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Precision]));
 	}
 	public void ShowShopInfo_Upgrade_Jump()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[29]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Jump]));
 	}
 	public void ShowShopInfo_Upgrade_Pickaxe()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[30]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Pickaxe]));
 	}
 	public void ShowShopInfo_Upgrade_MineLaserUpgrade()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[22]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.MiningLaserCharge]));
 	}
 	
 	public void ShowShopInfo_Special_Unlock()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[31]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.Unlock]));
 	}
 	public void ShowShopInfo_Special_GodMode()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[32]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.GodMode]));
 	}
 	public void ShowShopInfo_Special_CreditDoubler()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[33]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.CreditDoubler]));
 	}
 	public void ShowShopInfo_Special_InfiniteFuel()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[34]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.InfiniteFuel]));
 	}
 	public void ShowShopInfo_Special_InfiniteCredits()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[35]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.InfiniteCredits]));
 	}
 	public void ShowShopInfo_Special_SkinRobot()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[36]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.RobotSkin]));
 	}
 	public void ShowShopInfo_Special_SkinPirate()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[37]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.PirateSkin]));
 	}
 	public void ShowShopInfo_Special_SkinNinja()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[38]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.NinjaSkin]));
 	}
 	public void ShowShopInfo_Special_SkinZombie()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[39]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.ZombieSkin]));
 	}
 	public void ShowShopInfo_Special_SkinAlien()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[40]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.AlienSkin]));
 	}
 	public void ShowShopInfo_Special_SkinDefault()
 	{
-		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[41]));
+		Singleton<UIManager_PopUp>.Instance.ShowInfo(ScriptLocalization.Get("Store/" + PriceSheet.ItemInfoStrings[(int)PriceSheet.ShopItem_Enum.DefaultSkin]));
 	}
 }

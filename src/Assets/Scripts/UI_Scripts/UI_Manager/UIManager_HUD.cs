@@ -111,7 +111,7 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 
 	void Update() {
 		if (Singleton<PlayerManager>.Instance.inventory.sawActive || Singleton<PlayerManager>.Instance.inventory.bridgeActive || Singleton<PlayerManager>.Instance.inventory.elevatorActive) {
-			bool noOptionsSelectable = false;
+			bool anyOptionSelectable = false;
 
 			// Check the players current tile position to see if it has changed
 			if (prevPlayerTileIndex != Singleton<PlayerManager>.Instance.GetPlayerTileIndex()) { // Player moved to a different block
@@ -139,41 +139,41 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 			if (Singleton<PlayerManager>.Instance.inventory.sawActive) {
 				bool ownSaw = Singleton<PlayerManager>.Instance.inventory.GetItemCount(InventoryItem_Enum.Saw) > 0;
 				if (Singleton<MineManager>.Instance.CanUseSawAtIndex(leftTileIndex)) {
-					noOptionsSelectable = ownSaw;
+					anyOptionSelectable = ownSaw;
 					sawLeftButton.SetActive(ownSaw);
 				} else {
 					sawLeftButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanUseSawAtIndex(rightTileIndex)) {
-					noOptionsSelectable = ownSaw;
+					anyOptionSelectable = ownSaw;
 					sawRightButton.SetActive(ownSaw);
 				} else {
 					sawRightButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanUseSawAtIndex(upTileIndex)) {
-					noOptionsSelectable = ownSaw;
+					anyOptionSelectable = ownSaw;
 					sawUpButton.SetActive(ownSaw);
 				} else {
 					sawUpButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanUseSawAtIndex(downTileIndex)) {
-					noOptionsSelectable = ownSaw;
+					anyOptionSelectable = ownSaw;
 					sawDownButton.SetActive(ownSaw);
 				} else {
 					sawDownButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanUseSawAtIndex(centerTileIndex)) {
-					noOptionsSelectable = ownSaw;
+					anyOptionSelectable = ownSaw;
 					sawCenterButton.SetActive(ownSaw);
 				} else {
 					sawCenterButton.SetActive(false);
 				}
 
-				if (!noOptionsSelectable) { // No saw options are selectable, let player know and deactivate saw
+				if (!anyOptionSelectable) { // No saw options are selectable, let player know and deactivate saw
 					SoundManager.PlaySFX(SoundManager.LoadFromGroup("Negative"), false, 0, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0, 1);
 					Singleton<PlayerManager>.Instance.inventory.sawActive = false;
 				}
@@ -183,27 +183,27 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 
 			if (Singleton<PlayerManager>.Instance.inventory.bridgeActive) {
 				if (Singleton<MineManager>.Instance.CanPlaceBridgeAtIndex(leftTileIndex)) {
-					noOptionsSelectable = true;
+					anyOptionSelectable = true;
 					bridgeLeftButton.SetActive(true);
 				} else {
 					bridgeLeftButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanPlaceBridgeAtIndex(rightTileIndex)) {
-					noOptionsSelectable = true;
+					anyOptionSelectable = true;
 					bridgeRightButton.SetActive(true);
 				} else {
 					bridgeRightButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanPlaceBridgeAtIndex(centerTileIndex)) {
-					noOptionsSelectable = true;
+					anyOptionSelectable = true;
 					bridgeCenterButton.SetActive(true);
 				} else {
 					bridgeCenterButton.SetActive(false);
 				}
 
-				if (!noOptionsSelectable) { // No bridge options are selectable, let player know and deactivate bridge
+				if (!anyOptionSelectable) { // No bridge options are selectable, let player know and deactivate bridge
 					SoundManager.PlaySFX(SoundManager.LoadFromGroup("Negative"), false, 0, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0, 1);
 					Singleton<PlayerManager>.Instance.inventory.bridgeActive = false;
 				}
@@ -212,27 +212,27 @@ public class UIManager_HUD : Singleton<UIManager_HUD> {
 
 			if (Singleton<PlayerManager>.Instance.inventory.elevatorActive) {
 				if (Singleton<MineManager>.Instance.CanPlaceElevatorAtIndex(leftTileIndex)) {
-					noOptionsSelectable = true;
+					anyOptionSelectable = true;
 					elevatorLeftButton.SetActive(true);
 				} else {
 					elevatorLeftButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanPlaceElevatorAtIndex(rightTileIndex)) {
-					noOptionsSelectable = true;
+					anyOptionSelectable = true;
 					elevatorRightButton.SetActive(true);
 				} else {
 					elevatorRightButton.SetActive(false);
 				}
 
 				if (Singleton<MineManager>.Instance.CanPlaceElevatorAtIndex(centerTileIndex)) {
-					noOptionsSelectable = true;
+					anyOptionSelectable = true;
 					elevatorCenterButton.SetActive(true);
 				} else {
 					elevatorCenterButton.SetActive(false);
 				}
 
-				if (!noOptionsSelectable) { // No elevator options are selectable, let player know and deactivate elevator
+				if (!anyOptionSelectable) { // No elevator options are selectable, let player know and deactivate elevator
 					SoundManager.PlaySFX(SoundManager.LoadFromGroup("Negative"), false, 0, float.MaxValue, float.MaxValue, default(Vector3), null, SoundDuckingSetting.DoNotDuck, 0, 1);
 					Singleton<PlayerManager>.Instance.inventory.elevatorActive = false;
 				}
