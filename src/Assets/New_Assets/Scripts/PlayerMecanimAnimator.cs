@@ -243,10 +243,8 @@ public class PlayerMecanimAnimator : MonoBehaviour
     [ContextMenu("Ragdoll Off")]
     public void DisableRagdoll()
     {
-        Rigidbody rb;
-        foreach (Rigidbody r in boneRig)
+        foreach (Rigidbody rb in boneRig)
         {
-            rb = (Rigidbody)r;
             if (rb.GetComponent<Collider>() && rb.GetComponent<Collider>() != GetComponent<Collider>())
             {
                 rb.GetComponent<Collider>().enabled = false;
@@ -267,10 +265,8 @@ public class PlayerMecanimAnimator : MonoBehaviour
         animator.enabled = false;
         ragdollEnabled = true;
 
-        Rigidbody rb;
-        foreach (Rigidbody r in boneRig)
+        foreach (Rigidbody rb in boneRig)
         {
-            rb = (Rigidbody)r;
             if (rb.GetComponent<Collider>())
                 rb.GetComponent<Collider>().enabled = true;
             rb.isKinematic = false;
