@@ -143,7 +143,7 @@ namespace MarsMinerHost
 				?? throw new HostError(typeName + " has no public method " + methodName + " taking " + words.Length + " argument(s)");
 			ParameterInfo[] parameters = method.GetParameters();
 			object[] args = parameters.Length == 1 && words.Length > 1 ? new object[] { arg }
-				: parameters.Select((p, i) => i < words.Length ? Convert(words[i], p.ParameterType) : p.DefaultValue).ToArray();
+				: parameters.Select((p, i) => i < words.Length ? ParseArgument(words[i], p.ParameterType) : p.DefaultValue).ToArray();
 			try { method.Invoke(component, args); }
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
 		}
@@ -162,7 +162,7 @@ namespace MarsMinerHost
 			return parameters.Length >= count && parameters.Skip(count).All(p => p.HasDefaultValue);
 		}
 
-		static object Convert(string text, Type type)
+		static object ParseArgument(string text, Type type)
 		{
 			try
 			{

@@ -33,19 +33,19 @@ namespace MarsMinerHost
 			var records = new List<RuntimeBrushRecord>();
 			foreach (string line in File.ReadLines(DataFile("Brushes.txt")))
 			{
-				string[] f = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-				if (f.Length == 0) continue;
-				int row = Row(f[0], f[1]), variant = int.Parse(f[2]);
-				int[] bits = f.Skip(3).Take(7).Select(int.Parse).ToArray();
+				string[] fields = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				if (fields.Length == 0) continue;
+				int row = Row(fields[0], fields[1]), variant = int.Parse(fields[2]);
+				int[] bits = fields.Skip(3).Take(7).Select(int.Parse).ToArray();
 				int flags = bits[0] | bits[1] << 6 | bits[2] << 8 | bits[3] << 10 | bits[4] << 11 | bits[5] << 12 | bits[6] << 13;
-				bool perSet = f[0] == "Standard" || f[0] == "Ore" || f[0] == "Background";
+				bool perSet = fields[0] == "Standard" || fields[0] == "Ore" || fields[0] == "Background";
 				for (int set = 0; set < (perSet ? BrushSets : 1); set++)
 				{
-					string array = perSet ? f[0] + set : f[0];
+					string array = perSet ? fields[0] + set : fields[0];
 					var brush = ScriptableObject.CreateInstance<OrientedBrush>();
-					brush.name = array + "." + f[1] + "." + variant;
+					brush.name = array + "." + fields[1] + "." + variant;
 					brush.userFlags = flags;
-					brush.prefab = TilePrefab(f[10]);
+					brush.prefab = TilePrefab(fields[10]);
 					if (!arrays.ContainsKey(array)) arrays[array] = new SortedDictionary<int, SortedDictionary<int, Brush>>();
 					if (!arrays[array].ContainsKey(row)) arrays[array][row] = new SortedDictionary<int, Brush>();
 					arrays[array][row][variant] = brush;
@@ -61,8 +61,8 @@ namespace MarsMinerHost
 			mine.item_brushes = Array2D(arrays["Item"]);
 			typeof(RuntimeBrushDatabase).GetField("_brushRecords", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(database, records.ToArray());
 
-			var json = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
-			generator.levelParams = JsonSerializer.Deserialize<LevelParams[]>(File.ReadAllText(DataFile("LevelParams.json")), json);
+			var options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
+			generator.levelParams = JsonSerializer.Deserialize<LevelParams[]>(File.ReadAllText(DataFile("LevelParams.json")), options);
 
 			generator.SpawnSystems = Enumerable.Range(0, BrushSets).Select(s => Prefab("CFX_SpawnSystem" + s, prefabHolder).Add<CFX_SpawnSystem>().gameObject).ToArray();
 			generator.groundCrumbleParticlePrefabArray = Enumerable.Range(0, BrushSets).Select(s => Prefab("GroundCrumbleParticle" + s, prefabHolder)).ToArray();
@@ -226,8 +226,8 @@ namespace MarsMinerHost
 		static int Row(string array, string row)
 		{
 			if (int.TryParse(row, out int number)) return number;
-			Type names = array.StartsWith("Standard") ? typeof(TileType_ENUM) : array.StartsWith("Ore") ? typeof(TileOre_ENUM) : typeof(TileItem_ENUM);
-			return (int)Enum.Parse(names, row);
+			Type enumType = array.StartsWith("Standard") ? typeof(TileType_ENUM) : array.StartsWith("Ore") ? typeof(TileOre_ENUM) : typeof(TileItem_ENUM);
+			return (int)Enum.Parse(enumType, row);
 		}
 
 		static string DataFile(string name) { return Path.Combine(AppContext.BaseDirectory, "Data", name); }

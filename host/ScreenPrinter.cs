@@ -64,13 +64,13 @@ namespace MarsMinerHost
 			foreach (DroppedBackpack bag in Object.FindObjectsOfType<DroppedBackpack>()) loose[Index(tiles, bag.transform.position)] = '&';
 			// the map view's camera, pulled back, shows the whole mine
 			bool map = CameraFollow2D.Instance != null && CameraFollow2D.Instance.mapMode;
-			int rows = map ? tiles.RowCount : 10, columns = map ? tiles.ColumnCount : 30;
+			int rowsEachSide = map ? tiles.RowCount : 10, columnsEachSide = map ? tiles.ColumnCount : 30;
 			if (map) output.WriteLine("map view: on");
-			output.WriteLine("mine rows " + Math.Max(0, centre.row - rows) + ".." + Math.Min(tiles.RowCount - 1, centre.row + rows) + " around row " + centre.row + ", column " + centre.column + ":");
-			for (int row = Math.Max(0, centre.row - rows); row <= Math.Min(tiles.RowCount - 1, centre.row + rows); row++)
+			output.WriteLine("mine rows " + Math.Max(0, centre.row - rowsEachSide) + ".." + Math.Min(tiles.RowCount - 1, centre.row + rowsEachSide) + " around row " + centre.row + ", column " + centre.column + ":");
+			for (int row = Math.Max(0, centre.row - rowsEachSide); row <= Math.Min(tiles.RowCount - 1, centre.row + rowsEachSide); row++)
 			{
 				var line = new StringBuilder();
-				for (int column = Math.Max(0, centre.column - columns); column <= Math.Min(tiles.ColumnCount - 1, centre.column + columns); column++)
+				for (int column = Math.Max(0, centre.column - columnsEachSide); column <= Math.Min(tiles.ColumnCount - 1, centre.column + columnsEachSide); column++)
 					line.Append(row == centre.row && column == centre.column && player != null ? '@' : loose.TryGetValue((row, column), out char thing) ? thing : TileChar(systems, row, column));
 				output.WriteLine(line.ToString());
 			}

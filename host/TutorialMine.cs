@@ -32,11 +32,11 @@ namespace MarsMinerHost
 					else if (row > Surface) ground[(int)TileType_ENUM.Ground0][0].Paint(system, row, column);
 					else ground[(int)TileType_ENUM.SkySurface][0].Paint(system, row, column);
 				}
-			int at = 4;
+			int stationColumn = 4;
 			foreach (TileItem_ENUM station in new[] { TileItem_ENUM.Rocket, TileItem_ENUM.Respawn, TileItem_ENUM.Store, TileItem_ENUM.FuelStation, TileItem_ENUM.O2Station })
 			{
-				items[(int)station][0].Paint(system, Surface - 1, at);
-				at += 2;
+				items[(int)station][0].Paint(system, Surface - 1, stationColumn);
+				stationColumn += 2;
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace MarsMinerHost
 		/// The five prefabs under the holder (inactive, so they are assets), the mine system's with tiles.
 		public static LevelPrefab Prefabs(GameObject holder)
 		{
-			GameObject System(string name, bool mine)
+			GameObject TileSystemPrefab(string name, bool mine)
 			{
 				GameObject prefab = Scenes.Obj("Tutorial " + name + " Tile System", holder);
 				prefab.AddComponent<TileSystem>();
@@ -83,11 +83,11 @@ namespace MarsMinerHost
 			}
 			return new LevelPrefab
 			{
-				mineTileSystemPrefab = System("Mine", true),
-				backgroundTileSystemPrefab = System("Background", false),
-				supportTileSystemPrefab = System("Support", false),
-				bridgeTileSystemPrefab = System("Bridge", false),
-				fowTileSystemPrefab = System("Fog of War", false),
+				mineTileSystemPrefab = TileSystemPrefab("Mine", true),
+				backgroundTileSystemPrefab = TileSystemPrefab("Background", false),
+				supportTileSystemPrefab = TileSystemPrefab("Support", false),
+				bridgeTileSystemPrefab = TileSystemPrefab("Bridge", false),
+				fowTileSystemPrefab = TileSystemPrefab("Fog of War", false),
 			};
 		}
 	}

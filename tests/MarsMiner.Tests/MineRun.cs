@@ -23,7 +23,7 @@ namespace MarsMiner.Tests
 			Run("wait 3.1", "tap UIManager_MainMenu.OnClick_NewGame 2", "wait 0.1", "tap UIManager_LevelSelect.OnClick_TutorialButton", "wait 2");
 		}
 
-		/// Puts the miner (test setup) on the ground tile at that column of the surface row, a few tiles right of the pad.
+		/// Puts the miner (test setup) in the tile at that row and column, feet on the tile below; his tile after a moment.
 		protected TileIndex StandAt(int row, int column)
 		{
 			Player.characterGO.transform.position = Tiles.WorldPositionFromTileIndex(new TileIndex(row, column)) - new Vector3(0, 0.5f, 0);

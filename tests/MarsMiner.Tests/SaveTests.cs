@@ -23,7 +23,7 @@ namespace MarsMiner.Tests
 			int ores = MineManager.Instance.oreLocationList.Count(o => o != null);
 			int artifacts = MineManager.Instance.artifactLocationList.Count - 1;
 			MineManager.Instance.artifactLocationList.RemoveAt(0);
-			string tiles = Tiles();
+			string tiles = MineFlags();
 			Run("tap UIManager_HUD.OnClick_SaveButton");
 
 			System.Environment.SetEnvironmentVariable("MARSMINER_SEED", "8");
@@ -39,10 +39,10 @@ namespace MarsMiner.Tests
 			Assert.Equal(77, Player.playerStats.totalTilesMined);
 			Assert.Equal(ores, MineManager.Instance.oreLocationList.Count);
 			Assert.Equal(artifacts, MineManager.Instance.artifactLocationList.Count);
-			Assert.Equal(tiles, Tiles());
+			Assert.Equal(tiles, MineFlags());
 		}
 
-		static string Tiles()
+		static string MineFlags()
 		{
 			TileSystem mine = TileSystemManager.Instance.MineTileSystem;
 			return string.Join(",", Enumerable.Range(0, mine.RowCount).SelectMany(r => Enumerable.Range(0, mine.ColumnCount).Select(c => mine.GetTile(r, c)?.UserFlags ?? -1)));
