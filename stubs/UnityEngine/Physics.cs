@@ -26,8 +26,7 @@ namespace UnityEngine
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
 
-		/// The force changes the velocity by force / mass at once; a kinematic body is not moved by forces.
-		/// A force over one physics step (Unity's ForceMode.Force).
+		/// A force over one physics step (Unity's ForceMode.Force); a kinematic body is not moved by forces.
 		public void AddForce(Vector3 force)
 		{
 			if (!isKinematic) velocity += force * Time.fixedDeltaTime / mass;

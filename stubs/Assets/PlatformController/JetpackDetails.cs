@@ -1,5 +1,5 @@
 // Stands in for the game's jetpack settings added to the JNA Mobile "2D Platform Controller" kit
-// (RaycastCharacterController.jetpack; the original type name is unknown).
+// (RaycastCharacterController.jetpack).
 [System.Serializable]
 public class JetpackDetails
 {
